@@ -1,0 +1,6 @@
+namespace DriverApp.Models.CompletedAssignments
+{
+    public abstract class CompletedAssignmentCard
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DriverApp.Models.PlanningPage
+{
+    public abstract class CardItem
+    {
+    }
+}

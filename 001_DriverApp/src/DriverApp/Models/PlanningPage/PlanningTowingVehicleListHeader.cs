@@ -1,0 +1,17 @@
+using DriverApp.Domain;
+
+namespace DriverApp.Models.PlanningPage
+{
+    public class PlanningTowingVehicleListHeader : CardItem
+    {
+        public TowingVehicle AssignedTowingVehicle { get; }
+
+        public bool IsTowingVehicleSwitch { get; }
+
+        public PlanningTowingVehicleListHeader(TowingVehicle assignedTowingVehicle, bool isTowingVehicleSwitch)
+        {
+            AssignedTowingVehicle = assignedTowingVehicle;
+            IsTowingVehicleSwitch = isTowingVehicleSwitch;
+        }
+    }
+}

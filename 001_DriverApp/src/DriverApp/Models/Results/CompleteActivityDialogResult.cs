@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+using DriverApp.Services.Api.Dto;
+
+namespace DriverApp.Models.Results
+{
+    public class CompleteActivityDialogResult : DialogResult
+    {
+        public IReadOnlyCollection<Answer> Answers { get; set; } = null;
+    }
+}

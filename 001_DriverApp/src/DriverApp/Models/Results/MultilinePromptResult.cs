@@ -1,0 +1,7 @@
+namespace DriverApp.Models.Results
+{
+    public class MultilinePromptResult : DialogResult
+    {
+        public string Text { get; set; }
+    }
+}

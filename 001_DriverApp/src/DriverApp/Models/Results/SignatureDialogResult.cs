@@ -1,0 +1,7 @@
+namespace DriverApp.Models.Results
+{
+    public class SignatureDialogResult : DialogResult
+    {
+        public byte[] Signature { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace DriverApp.Models.Wizard
+{
+    public class OptionValue
+    {
+        public string Label { get; set; }
+
+        public object Value { get; set; }
+
+        public bool IsEnabled { get; set; } = true;
+    }
+}

@@ -1,0 +1,6 @@
+namespace DriverApp.Services.Diagnostics
+{
+    public interface IDiagnosticService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DriverApp.Services.Crashes
+{
+    public interface ICrashesService
+    {
+        void ThrowMockIosCrash();
+
+        void ThrowMockAndroidCrash();
+    }
+}

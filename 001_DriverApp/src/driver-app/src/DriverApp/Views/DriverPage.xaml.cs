@@ -1,0 +1,26 @@
+using DriverApp.ViewModels.DriverTab;
+using ReactiveUI;
+using ReactiveUI.XamForms;
+using System.ComponentModel;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DriverApp.Views
+{
+    [DesignTimeVisible(false)]
+    public partial class DriverPage : ReactiveContentPage<DriverViewModel>
+    {
+        public DriverPage()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+
+            this.WhenActivated(d =>
+            {
+                Disposable.Empty.DisposeWith(d);
+            });
+        }
+    }
+}

@@ -1,0 +1,15 @@
+#pragma warning disable 1591
+
+namespace DriverApp.Droid {
+	public partial class Resource {
+		public partial class Color {
+			
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+	}
+}

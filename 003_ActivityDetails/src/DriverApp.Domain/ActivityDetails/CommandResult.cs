@@ -1,0 +1,7 @@
+namespace DriverApp.Domain
+{
+    public class CommandResult
+    {
+        public bool Success { get; internal set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DriverApp.Domain
+{
+    public class Coordinate
+    {
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+}

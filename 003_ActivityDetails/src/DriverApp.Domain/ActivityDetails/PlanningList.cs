@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace DriverApp.Domain
+{
+    public class PlanningList
+    {
+        public IEnumerable<DriverStandbyShift> StandbyShifts { get; set; }
+        public IEnumerable<TowingOrder> TowingOrders { get; set; }
+    }
+}

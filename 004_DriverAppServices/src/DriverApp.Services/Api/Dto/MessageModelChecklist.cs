@@ -1,0 +1,6 @@
+namespace DriverApp.Services.Api.Dto
+{
+    public class MessageModelChecklist : MessageModel<Checklist>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace DriverApp.Services.Api.Dto
+{
+    using Domain;
+
+    public class MessageModelVehicleDetails : MessageModel<VehicleDetails>
+    {
+    }
+}

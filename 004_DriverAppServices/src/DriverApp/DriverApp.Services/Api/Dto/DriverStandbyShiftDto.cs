@@ -1,0 +1,14 @@
+using System;
+
+namespace DriverApp.Services.Api.Dto
+{
+    public class DriverStandbyShiftDto
+    {
+        public TowingVehicle AssignedTowingVehicle { get; set; }
+        public DateTimeOffset EndTime { get; set; }
+        public string LocationDescription { get; set; }
+        public string OrderNote { get; set; }
+        public Guid StandbyShiftId { get; set; }
+        public DateTimeOffset StartTime { get; set; }
+    }
+}

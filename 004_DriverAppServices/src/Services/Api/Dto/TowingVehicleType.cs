@@ -1,0 +1,6 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace DriverApp.Services.Api.Dto
+{
+}
