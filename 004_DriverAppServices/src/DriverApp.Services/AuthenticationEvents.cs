@@ -15,7 +15,7 @@ namespace DriverApp.Services
             private readonly Subject<AuthTokenResponse> _tokenReceived = new Subject<AuthTokenResponse>();
             private readonly Subject<AuthTokenResponse> _tokenRefreshed = new Subject<AuthTokenResponse>();
 
-            public IObservable<(string Source, Exception Exception)> Error => _error;
+            public IObservable<(string Source, Exception Error)> Error => _error;
             public IObservable<Guid> LoggedIn => _loggedIn;
             public IObservable<Unit> LoggingOut => _onLoggingOut;
             public IObservable<Unit> TokenExpired => _tokenExpired;

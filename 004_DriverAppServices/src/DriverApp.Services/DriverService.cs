@@ -24,6 +24,8 @@ using PersonDetails = DriverApp.Domain.PersonDetails;
 using Signature = DriverApp.Domain.Signature;
 using LocationSearchResult = DriverApp.Domain.LocationSearchResult;
 using LocationSearchResultDetails = DriverApp.Domain.LocationSearchResultDetails;
+using LocationSource = DriverApp.Domain.LocationSource;
+using ChecklistItem = DriverApp.Domain.ChecklistItem;
 
 namespace DriverApp.Services {
     public class DriverService : AppServiceBase, IDriverService {

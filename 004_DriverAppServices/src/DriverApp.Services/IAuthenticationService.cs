@@ -1,5 +1,4 @@
 using DriverApp.Services.Api.Dto;
-using DriverApp.Services.Infrastructure;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Refit;
@@ -16,7 +15,7 @@ namespace DriverApp.Services
 {
     public interface IAuthenticationEvents
     {
-        IObservable<(string, Exception)> Error { get; }
+        IObservable<(string Source, Exception Error)> Error { get; }
         IObservable<Guid> LoggedIn { get; }
         IObservable<Unit> LoggingOut { get; }
         IObservable<Unit> TokenExpired { get; }

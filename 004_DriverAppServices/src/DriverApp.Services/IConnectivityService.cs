@@ -1,5 +1,3 @@
-using DriverApp.Services.Infrastructure;
-
 namespace DriverApp.Services
 {
     public interface IConnectivityService

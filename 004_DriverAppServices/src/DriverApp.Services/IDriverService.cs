@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using ChecklistItem = DriverApp.Domain.ChecklistItem;
+using PersonDetails = DriverApp.Domain.PersonDetails;
 
 namespace DriverApp.Services
 {

@@ -12,7 +12,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using DriverApp.Services.Api.Commands;
 using DriverApp.Services.Api.Dto;
-using DriverApp.Services.Utilities;
 using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.DataContracts;
 using Newtonsoft.Json;

@@ -1,6 +1,7 @@
 using DriverApp.Domain;
 using DriverApp.Services.Api.Dto;
 using System;
+using OrderLocation = DriverApp.Services.Api.Dto.OrderLocation;
 
 namespace DriverApp.Services.Api.Commands
 {

@@ -1,0 +1,12 @@
+namespace DriverApp.Domain
+{
+    public enum ActivityStatus
+    {
+        Assigned,
+        Enroute,
+        Arrived,
+        Started,
+        Done,
+        Completed
+    }
+}

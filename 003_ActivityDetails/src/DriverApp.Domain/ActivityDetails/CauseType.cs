@@ -1,0 +1,11 @@
+namespace DriverApp.Domain
+{
+    public enum CauseType
+    {
+        NotSet,
+        Breakdown,
+        Accident,
+        UnattendedVehicle,
+        ToProblem
+    }
+}

@@ -1,0 +1,11 @@
+namespace DriverApp.Domain
+{
+    public enum Coverage
+    {
+        Unknown,
+        WA,
+        WAPlus,
+        WACasco,
+        NotInsured
+    }
+}

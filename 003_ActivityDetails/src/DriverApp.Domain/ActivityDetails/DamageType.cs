@@ -1,0 +1,9 @@
+namespace DriverApp.Domain
+{
+    public enum DamageType
+    {
+        Scratch,
+        Dent,
+        Breakage
+    }
+}

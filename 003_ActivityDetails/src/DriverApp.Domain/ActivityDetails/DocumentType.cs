@@ -1,0 +1,8 @@
+namespace DriverApp.Domain
+{
+    public enum DocumentType
+    {
+        Unknown,
+        Photo
+    }
+}

@@ -1,0 +1,13 @@
+namespace DriverApp.Domain
+{
+    public enum DriveShaft
+    {
+        DriveShaftUnknown,
+        DriveShaftAll,
+        DriveShaftFront,
+        DriveShaftRear,
+        Undefined = DriveShaftUnknown,
+        All = DriveShaftAll,
+        Both = DriveShaftAll
+    }
+}

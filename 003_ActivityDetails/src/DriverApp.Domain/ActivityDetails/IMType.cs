@@ -1,0 +1,7 @@
+namespace DriverApp.Domain
+{
+    public enum IMType
+    {
+        BreakdownAssistance
+    }
+}

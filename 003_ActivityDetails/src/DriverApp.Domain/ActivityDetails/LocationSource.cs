@@ -1,0 +1,10 @@
+namespace DriverApp.Domain
+{
+    public enum LocationSource
+    {
+        Unknown,
+        Google,
+        RelationAddress,
+        Road
+    }
+}

@@ -1,0 +1,12 @@
+namespace DriverApp.Domain
+{
+    public enum RoadType
+    {
+        Unknown,
+        Address,
+        MainRoad,
+        Coordinates,
+        Postal = Address,
+        Geo = Coordinates
+    }
+}

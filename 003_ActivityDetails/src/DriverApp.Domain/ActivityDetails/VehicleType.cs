@@ -1,0 +1,10 @@
+namespace DriverApp.Domain
+{
+    public enum VehicleType
+    {
+        Light,
+        Heavy,
+        Bike,
+        Scooter
+    }
+}
