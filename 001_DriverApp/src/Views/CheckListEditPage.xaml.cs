@@ -8,7 +8,6 @@ using Xamarin.CommunityToolkit.Effects;
 
 namespace DriverApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckListEditPage : ReactiveContentPage<CheckListEditViewModel>
     {
         private object? LoadDataTemplate()
@@ -69,7 +68,7 @@ namespace DriverApp.Views
                     HeightRequest = 25,
                     WidthRequest = 25,
                     VerticalOptions = LayoutOptions.Center,
-                    Source = (ImageSource)new ImageSourceConverter()
+                    Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter()
                         .ConvertFromInvariantString("resource://DriverApp.Resources.Icons.ic_camera-solid.svg"),
                 }
             };

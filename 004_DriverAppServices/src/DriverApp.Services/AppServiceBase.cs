@@ -38,6 +38,29 @@ namespace DriverApp.Services
             }
         }
 
+        protected T ProcessRequest<T>(Func<T> request, [CallerMemberName] string operationName = null)
+        {
+            using (var operation = _telemetryClient.StartOperation<RequestTelemetry>($"{GetType().Name} {operationName}"))
+            {
+                try
+                {
+                    var result = request();
+                    operation.Telemetry.Success = true;
+                    return result;
+                }
+                catch (Exception e)
+                {
+                    operation.Telemetry.Success = false;
+                    _telemetryClient.TrackException(e);
+                    throw;
+                }
+                finally
+                {
+                    _telemetryClient.StopOperation(operation);
+                }
+            }
+        }
+
         protected Task ProcessRequest(Func<Task> request, [CallerMemberName] string operationName = null)
         {
             return ProcessRequest(async () =>

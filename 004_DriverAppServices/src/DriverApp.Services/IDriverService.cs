@@ -15,7 +15,7 @@ namespace DriverApp.Services
     public interface IDriverService
     {
         IDriverServiceEvents Events { get; }
-        Task<PlanningList> GetSchedule(bool refresh = false);
+        Task<PlanningList> GetSchedule(bool forceRefresh = false);
 
         Task<ActivityDetails> GetActivityDetails(Guid activityId, bool refresh = false);
 

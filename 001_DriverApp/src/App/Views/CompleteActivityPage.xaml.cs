@@ -21,7 +21,7 @@ namespace DriverApp.Views
             this.WhenActivated(disp =>
             {
                 this.WhenAnyValue(x => x.ViewModel.Wizard.IsOnLastPage, x => x ?
-                        Resources.Localization.AppResource.questions_finish : Resources.Localization.AppResource.questions_next)
+                        DriverApp.Resources.Localization.AppResource.questions_finish : DriverApp.Resources.Localization.AppResource.questions_next)
                     .Subscribe(x => NextButton.Text = x)
                     .DisposeWith(disp);
 

@@ -17,10 +17,5 @@ namespace DriverApp.Views
                 d(Disposable.Empty);
             });
         }
-
-        protected async override void OnAppearing()
-        {
-            base.OnAppearing();
-        }
     }
 }

@@ -9,7 +9,6 @@ using Xamarin.Forms;
 
 namespace DriverApp.Views
 {
-    [DesignTimeVisible(false)]
     public partial class VehiclePage : ReactiveContentPage<VehicleViewModel>
     {
         public VehiclePage()

@@ -33,6 +33,38 @@ namespace DriverApp.Services.Implementations
         
         public IObservableCache<Geofence, Guid> Geofences => _geofences.AsObservableCache();
 
+        public GeofencingService(
+            IDriverService driverService,
+            IGeolocator crossGeolocatorService,
+            IBackgroundLocationPermissionService backgroundLocationPermissionService,
+            ILogger<GeofencingService> logger,
+            IDriverAppTelemetryClient telemetryClient)
+            : base(telemetryClient)
+        {
+            _driverService = driverService;
+            _crossGeolocatorService = crossGeolocatorService;
+            _backgroundLocationPermissionService = backgroundLocationPermissionService;
+            _logger = logger;
+
+            _driverService.Events.ReportedEnroute
+                .Subscribe(e => _geofences.AddOrUpdate(ToGeofence(e)))
+                .DisposeWith(_disposables);
+
+            _driverService.Events.ScheduleRefreshed
+                .Subscribe(RemoveOutdatedGeofences)
+                .DisposeWith(_disposables);
+
+            _geofences.CountChanged
+                .Select(count => count > 0)
+                .DistinctUntilChanged()
+                .Select(hasGeofences => Observable.FromAsync(() => hasGeofences ? StartListening() : StopListening()))
+                .Concat()
+                .Subscribe()
+                .DisposeWith(_disposables);
+
+            _positionChangedSubscription.DisposeWith(_disposables);
+        }
+
         public void Dispose()
         {
             _disposables.Dispose();

@@ -1,3 +1,4 @@
+using System.Reactive.Disposables;
 using ReactiveUI;
 using ReactiveUI.XamForms;
 using DriverApp.ViewModels.PlanningActivityTab;
@@ -27,12 +28,18 @@ namespace DriverApp.Views
         {
             InitializeComponent();
 
+            NavigationPage.SetHasNavigationBar(this, false);
+
             this.WhenActivated(d =>
             {
                 if (ViewModel is null)
                 {
                     ViewModel = Locator.Current.GetService<ActivityViewModel>();
                 }
+
+                this.WhenAnyValue(v => v.ViewModel.IncidentLocation).BindTo(this, v => v.IncidentLocationView.ViewModel).DisposeWith(d);
+                this.WhenAnyValue(v => v.ViewModel.InterimLocation).BindTo(this, v => v.InterimLocationView.ViewModel).DisposeWith(d);
+                this.WhenAnyValue(v => v.ViewModel.Destination).BindTo(this, v => v.DestinationView.ViewModel).DisposeWith(d);
             });
         }
 
@@ -41,7 +48,7 @@ namespace DriverApp.Views
             var isVisibleConverter = new IsVisibleStringToBoolValueConverter();
 
             ActivityTab = this;
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             ControlTemplate = (ControlTemplate)Application.Current.Resources["ActivityStatusButton"];
             Visual = VisualMarker.Material;
             Resources.Add("IsVisibleStringToBoolValueConverter", isVisibleConverter);
@@ -247,7 +254,7 @@ namespace DriverApp.Views
             var phoneNumbersList = new StackLayout();
             Grid.SetRow(phoneNumbersList, 1);
             phoneNumbersList.SetBinding(BindableLayout.ItemsSourceProperty, "PhoneNumbers");
-            BindableLayout.SetItemTemplate(phoneNumbersList, new DataTemplate(() => new PhoneView()));
+            BindableLayout.SetItemTemplate(phoneNumbersList, CreateContactTemplate());
             phoneNumbersGrid.Children.Add(phoneNumbersList);
             content.Children.Add(phoneNumbersGrid);
 

@@ -1,3 +1,4 @@
+using ReactiveUI;
 using DriverApp.PlatformServices;
 using DriverApp.Setup;
 using DriverApp.Settings;

@@ -1,9 +1,7 @@
 using ReactiveUI.XamForms;
-using DriverApp.Controls;
 using DriverApp.Converters;
 using DriverApp.Resources.Localization;
 using DriverApp.ViewModels;
-using DriverApp.ViewModels.Controls;
 using DriverApp.ViewModels.NightPlanning;
 using DriverApp.ViewModels.Validation;
 using DriverApp.Views.ContentViews;

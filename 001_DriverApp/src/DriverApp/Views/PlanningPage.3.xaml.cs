@@ -9,7 +9,6 @@ using ReactiveUI.XamForms;
 
 namespace DriverApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanningPage : ReactiveContentPage<PlanningViewModel>
     {
         private const string RoadIndicatorPath = "TowingOrder.Location.RoadIndicator";

@@ -15,15 +15,8 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanningPage : ReactiveContentPage<PlanningViewModel>
     {
-        public PlanningPage()
-        {
-            InitializeComponent();
-            BindStaticResources();
-        }
-
         private static DataTemplate CreateStandbyShiftHeaderTemplate()
         {
             return new DataTemplate(() =>

@@ -8,6 +8,7 @@ using DriverApp.Extensions;
 using DriverApp.Models.DamageScreen;
 using DriverApp.ViewModels.DamageTab;
 using ReactiveUI;
+using ReactiveUI.XamForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SkiaSharp;

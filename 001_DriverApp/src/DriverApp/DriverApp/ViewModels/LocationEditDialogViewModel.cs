@@ -23,6 +23,7 @@ using DriverApp.Services.Interfaces;
 using DynamicData;
 using Microsoft.Extensions.Logging;
 using ReactiveUI;
+using LocationSearchResultDetails = DriverApp.Domain.LocationSearchResultDetails;
 
 namespace DriverApp.ViewModels
 {

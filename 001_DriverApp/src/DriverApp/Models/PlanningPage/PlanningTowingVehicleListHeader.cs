@@ -8,10 +8,10 @@ namespace DriverApp.Models.PlanningPage
 
         public bool IsTowingVehicleSwitch { get; }
 
-        public PlanningTowingVehicleListHeader(TowingVehicle assignedTowingVehicle, bool isTowingVehicleSwitch)
+        public PlanningTowingVehicleListHeader(TowingVehicle assignedTowingVehicle, bool showWarning)
         {
             AssignedTowingVehicle = assignedTowingVehicle;
-            IsTowingVehicleSwitch = isTowingVehicleSwitch;
+            IsTowingVehicleSwitch = showWarning;
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using DriverApp.Domain;
 using DriverApp.Services.Api.Dto;
+using PersonDetails = DriverApp.Domain.PersonDetails;
 
 namespace DriverApp.Models.Results
 {

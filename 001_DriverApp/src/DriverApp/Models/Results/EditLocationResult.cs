@@ -12,7 +12,7 @@ namespace DriverApp.Models.Results
 
         public EditLocationResult(MainRoadModel model)
         {
-            LocationType = LocationType.PredefinedLocation;
+            LocationType = LocationType.MainRoad;
             MainRoadModel = model;
             Success = true;
         }

@@ -15,7 +15,7 @@ namespace DriverApp.Views
             var switchColorConverter = new DriverIsInsuranceHolderToSwitchColorValueConverter();
             Resources.Add("DriverIsInsuranceHolderToSwitchColorValueConverter", switchColorConverter);
 
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             ControlTemplate = (ControlTemplate)Application.Current.Resources["ActivityStatusButton"];
             Visual = VisualMarker.Material;
 

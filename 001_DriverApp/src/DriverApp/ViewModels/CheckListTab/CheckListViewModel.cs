@@ -22,6 +22,7 @@ using Xamarin.Essentials;
 using DynamicData;
 using DriverApp.Services.ErrorTracking;
 using PermissionStatus = Xamarin.Essentials.PermissionStatus;
+using ChecklistItem = DriverApp.Domain.ChecklistItem;
 
 namespace DriverApp.ViewModels.CheckListTab
 {

@@ -10,6 +10,7 @@ using DriverApp.Services.Interfaces;
 using DriverApp.Services.Interfaces.Wizard;
 using DynamicData;
 using ReactiveUI;
+using OptionValue = DriverApp.Models.Wizard.OptionValue;
 
 namespace DriverApp.ViewModels.Wizard
 {

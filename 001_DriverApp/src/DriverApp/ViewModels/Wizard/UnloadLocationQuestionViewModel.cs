@@ -11,6 +11,7 @@ using DriverApp.Services.Interfaces.Wizard;
 using DynamicData;
 using ReactiveUI;
 using DriverApp.Resources.Localization;
+using OptionValue = DriverApp.Models.Wizard.OptionValue;
 
 namespace DriverApp.ViewModels.Wizard
 {

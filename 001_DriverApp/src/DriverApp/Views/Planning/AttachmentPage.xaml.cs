@@ -1,3 +1,4 @@
+using ReactiveUI;
 using DriverApp.ViewModels.AttachmentTab;
 using ReactiveUI.XamForms;
 using System.Reactive.Disposables;

@@ -12,7 +12,6 @@ using ReactiveUI.XamForms;
 namespace DriverApp.Views
 {
     [DesignTimeVisible(false)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActivityPage : ReactiveContentPage<ActivityViewModel>
     {
         private DataTemplate CreateContactTemplate()

@@ -63,21 +63,21 @@ namespace DriverApp.Services.Implementations.Wizard
                     (index) => Pages.ElementAtOrDefault(index))
                 .ToProperty(this, x => x.CurrentPage);
 
-            _hasNextPage = this.WhenAnyValue(x => x.CurrentPageIndex, (_) =>
+            _hasNextPage = this.WhenAnyValue(x => x.CurrentPageIndex, (int _) =>
             {
                 var nextPage = _navigationStrategy.GetIndexOfNextPage();
                 return nextPage != int.MaxValue;
             }).ToProperty(this, x => x.HasNextPage);
-            _hasPreviousPage = this.WhenAnyValue(x => x.CurrentPageIndex, (_) =>
+            _hasPreviousPage = this.WhenAnyValue(x => x.CurrentPageIndex, (int _) =>
             {
                 var previousPage = _navigationStrategy.GetIndexOfPreviousPage();
                 return previousPage != -1;
             }).ToProperty(this, x => x.HasPreviousPage);
-            _progress = this.WhenAnyValue(x => x.CurrentPageIndex, (_) =>
+            _progress = this.WhenAnyValue(x => x.CurrentPageIndex, (int _) =>
             {
                 return _navigationStrategy.GetProgress();
             }).ToProperty(this, x => x.Progress);
-            _isOnLastPage = this.WhenAnyValue(x => x.CurrentPageIndex, (_) =>
+            _isOnLastPage = this.WhenAnyValue(x => x.CurrentPageIndex, (int _) =>
             {
                 return _navigationStrategy.GetIndexOfNextPage() == int.MaxValue;
             }).ToProperty(this, x => x.IsOnLastPage);

@@ -21,6 +21,8 @@ using System.Reactive.Linq;
 using System.Collections.ObjectModel;
 using DriverApp.Domain;
 using OrderLocation = DriverApp.Domain.OrderLocation;
+using MainRoad = DriverApp.Domain.MainRoad;
+using Address = DriverApp.Domain.Address;
 
 namespace DriverApp.ViewModels.NightPlanning
 {

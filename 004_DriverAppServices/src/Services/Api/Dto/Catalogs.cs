@@ -26,7 +26,11 @@ namespace DriverApp.Services.Api.Dto
 
         Li = 1,
 
-        Re = 2
+        Re = 2,
+
+        EastBound = 3,
+
+        WestBound = 4
     }
 
     [JsonConverter(typeof(StringEnumConverter))]
@@ -54,6 +58,8 @@ namespace DriverApp.Services.Api.Dto
         None,
         Pass,
         Warn,
-        Error
+        Error,
+        Warning = Warn,
+        Failed = Error
     }
 }

@@ -11,7 +11,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using DriverApp.Domain;
-using DriverApp.Domain.Extensions;
 using DriverApp.Extensions;
 using DriverApp.Helpers;
 using DriverApp.Models;
@@ -27,6 +26,8 @@ using Microsoft.Extensions.Logging;
 using Plugin.Geolocator.Abstractions;
 using ReactiveUI;
 using Splat;
+using Address = DriverApp.Domain.Address;
+using Coordinate = DriverApp.Domain.Coordinate;
 
 namespace DriverApp.ViewModels.PlanningActivityTab
 {

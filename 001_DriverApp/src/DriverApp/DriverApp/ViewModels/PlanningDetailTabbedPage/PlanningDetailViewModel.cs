@@ -30,6 +30,8 @@ using Plugin.Geolocator.Abstractions;
 using Plugin.Media.Abstractions;
 using ReactiveUI;
 using Xamarin.Essentials;
+using DriverActivity = DriverApp.Services.Api.Dto.DriverActivity;
+using Signature = DriverApp.Domain.Signature;
 
 namespace DriverApp.ViewModels.PlanningDetailTabbedPage
 {
@@ -436,7 +438,7 @@ namespace DriverApp.ViewModels.PlanningDetailTabbedPage
             var geolocation = await _geolocationManager.TryGetCurrentLocation();
             _log.LogInformation($"Found current location: ({geolocation?.Latitude}, {geolocation?.Longitude})");
 
-            if (newStatus == ActivityStatus.EnRoute)
+            if (newStatus == ActivityStatus.Enroute)
             {
                 _log.LogInformation("Start handling ReportEnRoute");
                 var result = await _driverService.ReportEnroute(Parameter.OrderId, Parameter.ActivityId, geolocation, false,

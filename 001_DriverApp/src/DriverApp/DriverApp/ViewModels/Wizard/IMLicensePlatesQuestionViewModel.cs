@@ -8,6 +8,7 @@ using DriverApp.Services.Interfaces.Wizard;
 using DriverApp.Domain;
 using DynamicData;
 using ReactiveUI;
+using OptionValue = DriverApp.Models.Wizard.OptionValue;
 
 namespace DriverApp.ViewModels.Wizard
 {

@@ -18,6 +18,7 @@ using DynamicData;
 using Microsoft.Extensions.Logging;
 using Plugin.Geolocator.Abstractions;
 using ReactiveUI;
+using PersonDetails = DriverApp.Domain.PersonDetails;
 
 namespace DriverApp.ViewModels.DriverTab
 {

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverApp.Views
 {
-    [DesignTimeVisible(false)]
     public partial class DriverPage : ReactiveContentPage<DriverViewModel>
     {
         public DriverPage()

@@ -19,6 +19,7 @@ using DriverApp.Services;
 using DriverApp.Services.Interfaces;
 using ReactiveUI;
 using SkiaSharp.Extended.Svg;
+using OptionValue = DriverApp.Models.Wizard.OptionValue;
 
 namespace DriverApp.ViewModels.DamageTab
 {

@@ -13,6 +13,8 @@ namespace DriverApp.Views
 
 	public partial class NightPlanningPage : ReactiveContentPage<NightPlanningViewModel>
 	{
+		private ReactiveContentPage<NightPlanningViewModel> NightPlanningPageName;
+
 		private void InitializeComponent()
 		{
 			var nameScope = NameScope.GetNameScope(this) ?? new NameScope();
@@ -38,9 +40,9 @@ namespace DriverApp.Views
 			Resources.Add("OrderTypeToImageResourceValueConverter", new OrderTypeToImageResourceValueConverter());
 			Resources.Add("SvgFillColorConverter", new SvgFillColorConverter());
 			Resources.Add("TowingVehicleTypeToImageResourceValueConverter", new TowingVehicleTypeToImageResourceValueConverter());
-			Resources.Add("NightPlanningOrderDataTemplate", new DataTemplate(LoadNightPlanningOrderTemplate));
-			Resources.Add("SeperatorDataTemplate", new DataTemplate(LoadSeperatorTemplate));
-			Resources.Add("NightPlanningImOrderDataTemplate", new DataTemplate(LoadNightPlanningImOrderTemplate));
+			Resources.Add("NightPlanningOrderDataTemplate", CreateListingItemTemplate());
+			Resources.Add("SeperatorDataTemplate", CreateAssignedOrdersTemplate());
+			Resources.Add("NightPlanningImOrderDataTemplate", new DataTemplate(CreateOrderItemView));
 
 			var itemTemplateSelector = new NightPlanningItemDataTemplateSelector();
 			itemTemplateSelector.NightPlanningOrderTemplate = (DataTemplate)GetStaticResource("NightPlanningOrderDataTemplate");

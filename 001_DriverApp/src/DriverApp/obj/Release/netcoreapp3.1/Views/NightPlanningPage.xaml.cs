@@ -9,41 +9,19 @@ namespace DriverApp.Views {
     using ReactiveUI;
     using ReactiveUI.XamForms;
     using DriverApp.Domain;
-    using DriverApp.Localization;
     using DriverApp.PlatformServices;
-    using DriverApp.Behaviors;
     using DriverApp.Settings;
     using DriverApp.Setup;
-    using DriverApp.Styles;
-    using DriverApp.Validations;
     using DriverApp.ViewModels;
-    using DriverApp.ViewModels.Customers;
-    using DriverApp.ViewModels.CustomerLists;
-    using DriverApp.ViewModels.DropOffLocations;
-    using DriverApp.ViewModels.Driver;
-    using DriverApp.ViewModels.Fleetboss;
-    using DriverApp.ViewModels.Legal;
     using DriverApp.ViewModels.NightPlanning;
-    using DriverApp.ViewModels.Notfication;
-    using DriverApp.ViewModels.OrderDetails;
-    using DriverApp.ViewModels.OrderList;
-    using DriverApp.Views.Customers;
-    using DriverApp.Views.Customers.CustomerList;
-    using DriverApp.Views.Fleetboss;
-    using DriverApp.Views.NightPlanning;
-    using DriverApp.Views.OrderDetails;
-    using DriverApp.Views.OrderManagement;
     using DriverApp.Domain;
-    using DriverApp.Localization;
     using DriverApp.PlatformServices;
     using DriverApp.Settings;
     using DriverApp.Setup;
-    using DriverApp.Styles;
     using DriverApp.Settings;
 
 
 
-    [XamlFilePath("Views\\NightPlanningPage.xaml")]
     public partial class NightPlanningPage : ReactiveUI.XamForms.ReactiveContentPage<NightPlanningViewModel> {
         
         protected override async void OnAppearing()

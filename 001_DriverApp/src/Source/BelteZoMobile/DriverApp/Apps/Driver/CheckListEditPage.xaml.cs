@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckListEditPage : ReactiveContentPage<CheckListEditViewModel>
     {
         public CheckListEditPage()

@@ -1,0 +1,10 @@
+namespace DriverApp
+{
+    public enum LocationRole
+    {
+        IncidentLocation,
+        InterimLocation,
+        Destination,
+        MainRoad
+    }
+}

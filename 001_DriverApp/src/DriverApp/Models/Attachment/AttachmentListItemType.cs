@@ -1,0 +1,11 @@
+namespace DriverApp.Models.Attachment
+{
+    public enum AttachmentListItemType
+    {
+        Default,
+        Header,
+        Image,
+        Attachment,
+        Note
+    }
+}

@@ -1,0 +1,10 @@
+namespace DriverApp.Models.LocationEditDialogScreen
+{
+    public enum AutoCompleteMode
+    {
+        None,
+        PostalCode,
+        GooglePlace,
+        Result
+    }
+}

@@ -1,0 +1,6 @@
+namespace DriverApp.Models.Notification
+{
+    public interface INotificationAction
+    {
+    }
+}

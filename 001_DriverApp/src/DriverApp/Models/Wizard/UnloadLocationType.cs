@@ -1,0 +1,8 @@
+namespace DriverApp.Models.Wizard
+{
+    public enum UnloadLocationType
+    {
+        TransportToInterimLocation,
+        TransportToDestination
+    }
+}

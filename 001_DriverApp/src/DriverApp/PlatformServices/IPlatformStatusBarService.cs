@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace DriverApp.PlatformServices
+{
+    public interface IPlatformStatusBarService
+    {
+        void SetStatusBarColor(Color color);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DriverApp.Services.Interfaces
+{
+    public interface IDevicePlatformChecker
+    {
+        bool IsAndroid { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace DriverApp.Services.Interfaces
+{
+    public interface IFileOpenerService
+    {
+        Task OpenAttachment(string attachmentUrl, string title, string filename);
+
+        Task OpenImage(string imageUrl, string title, string filename);
+    }
+}

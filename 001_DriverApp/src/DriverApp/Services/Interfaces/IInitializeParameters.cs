@@ -1,0 +1,7 @@
+namespace DriverApp.Services.Interfaces
+{
+    public interface IInitializeParameters<T>
+    {
+        T Parameter { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using DriverApp.Models.Notification;
+
+namespace DriverApp.Services.Interfaces
+{
+    public interface INotificationActionHandlerService
+    {
+        Task HandleNotificationAction(INotificationAction action);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DriverApp.Services.Interfaces.Wizard
+{
+    public interface ICauseHelperService
+    {
+        string SelectedCause { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using DriverApp.Services.Api.Dto;
+
+namespace DriverApp.Services.Interfaces.Wizard
+{
+    public interface IQuestionPage
+    {
+        void TryGetAnswers(IList<Answer> answers);
+    }
+}

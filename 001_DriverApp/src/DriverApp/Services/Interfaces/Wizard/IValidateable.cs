@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace DriverApp.Services.Interfaces.Wizard
+{
+    public interface IValidateable
+    {
+        Task<bool> IsValid();
+    }
+}

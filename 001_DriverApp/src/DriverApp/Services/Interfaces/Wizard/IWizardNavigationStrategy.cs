@@ -1,0 +1,13 @@
+namespace DriverApp.Services.Interfaces.Wizard
+{
+    public interface IWizardNavigationStrategy
+    {
+        void AttachToWizard(IWizard wizard);
+
+        int GetIndexOfNextPage();
+
+        int GetIndexOfPreviousPage();
+
+        int GetProgress();
+    }
+}

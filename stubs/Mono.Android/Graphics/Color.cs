@@ -1,0 +1,30 @@
+// Stand-in for Mono.Android's Android.Graphics.Color: an ARGB colour.
+namespace Android.Graphics
+{
+    public readonly struct Color
+    {
+        private readonly int _argb;
+
+        public Color(int argb)
+        {
+            _argb = argb;
+        }
+
+        public Color(int r, int g, int b, int a)
+        {
+            _argb = (a & 0xFF) << 24 | (r & 0xFF) << 16 | (g & 0xFF) << 8 | (b & 0xFF);
+        }
+
+        public byte A => (byte)(_argb >> 24);
+
+        public byte R => (byte)(_argb >> 16);
+
+        public byte G => (byte)(_argb >> 8);
+
+        public byte B => (byte)_argb;
+
+        public int ToArgb() => _argb;
+
+        public static implicit operator int(Color color) => color._argb;
+    }
+}
