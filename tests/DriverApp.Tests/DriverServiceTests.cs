@@ -15,6 +15,7 @@ using Newtonsoft.Json.Linq;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Essentials;
 using Xunit;
+using NetworkAccess = Xamarin.Essentials.NetworkAccess;
 
 namespace DriverApp.Tests
 {

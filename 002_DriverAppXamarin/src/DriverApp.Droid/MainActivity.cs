@@ -1,5 +1,4 @@
 using System;
-using SkiaSharp.Views.Android;
 using Android.App;
 using System.Net.Http;
 using Android.Content.PM;
@@ -20,9 +19,9 @@ using FormsMaterial = Xamarin.Forms.FormsMaterial;
 using Acr.UserDialogs;
 using DriverApp.Models.Notification;
 using DriverApp.Droid.Helpers;
-using DriverApp.Classes;
 using DriverApp.Setup;
 using DriverApp.Droid.PlatformServices;
+using DriverApp.Droid.Services;
 using DriverApp.Services.Interfaces;
 using DriverApp.PlatformServices;
 using DriverApp.ViewModels;

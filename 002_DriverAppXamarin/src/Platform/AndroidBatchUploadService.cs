@@ -28,7 +28,8 @@ namespace DriverApp.Droid.PlatformServices
                     .SetAction("START_IMAGE_BATCH_UPLOAD")
                     .PutExtra("orderId", batch.OrderId.ToString())
                     .PutExtra("activityId", batch.ActivityId.ToString())
-                    .PutExtra("images", JsonConvert.SerializeObject(imagesSimple));
+                    .PutExtra("images", JsonConvert.SerializeObject(imagesSimple))
+                    .PutExtra("callbackId", UploadImagesForegroundService.AddCallback(() => callback?.Invoke(batch)));
 
                 Application.Context.StartForegroundService(intent);
             }

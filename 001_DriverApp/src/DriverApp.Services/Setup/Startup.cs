@@ -229,6 +229,9 @@ namespace DriverApp.Setup
                 options.Timeout = _defaultHttpClientTimeout;
             }).AddDefaultMessageHandlers();
 
+            services.AddHttpClient(ServiceCollectionExtensions.GoogleApiHttpClient, client => client.BaseAddress = new Uri(Config.GoogleMapsApiBaseUrl))
+                    .AddDefaultMessageHandlers();
+
             // Image loading
             services.AddHttpClient(FF_IMAGE_LOADING_HTTP_CLIENT, client => client.Timeout = _defaultHttpClientTimeout)
                     .AddDefaultMessageHandlers();

@@ -1,0 +1,43 @@
+using System.Threading.Tasks;
+using DriverApp.Services;
+using DriverApp.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DriverApp.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public async Task AFirstStartShowsTheLoginPageBuiltFromItsXaml()
+        {
+            await using var app = await AppHost.Start();
+
+            var login = Assert.IsType<LoginPage>(AppHost.ShownPage);
+            var username = login.FindByName<Entry>("Username");
+            var password = login.FindByName<Entry>("Password");
+            Assert.True(password.IsPassword);
+            Assert.Equal(Keyboard.Email, username.Keyboard);
+
+            username.Text = "jan";
+            Assert.Equal("jan", login.ViewModel.Username);
+            Assert.Same(login.ViewModel, login.BindingContext);
+            Assert.Equal("Login screen", login.Title);
+        }
+
+        [Theory]
+        [InlineData("jan", "Jan123!", typeof(PlanningPage))]
+        [InlineData("karin", "Karin123!", typeof(PlanningPage))]
+        [InlineData("nadia", "Nadia123!", typeof(NightPlanningPage))]
+        public async Task AStoredTokenOpensThePlanningOfTheUsersRole(string user, string password, System.Type expected)
+        {
+            await using var app = await AppHost.Start();
+            Assert.True(await app.Get<IAuthenticationService>().Login(user, password));
+
+            var page = await app.Launch();
+
+            Assert.IsType(expected, page);
+            Assert.IsType<MainPage>(Xamarin.Forms.Application.Current.MainPage is NavigationPage navigation ? navigation.CurrentPage : null);
+        }
+    }
+}
