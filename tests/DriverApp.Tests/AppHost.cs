@@ -75,6 +75,7 @@ namespace DriverApp.Tests
 
         public async ValueTask DisposeAsync()
         {
+            await Get<IAuthenticationService>().DeleteApiToken();
             Activity?.PerformPause();
             Activity?.PerformStop();
             Activity?.PerformDestroy();

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using DriverApp.Services;
 using DriverApp.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -18,6 +17,7 @@ namespace DriverApp.Tests
             var password = login.FindByName<Entry>("Password");
             Assert.True(password.IsPassword);
             Assert.Equal(Keyboard.Email, username.Keyboard);
+            Assert.Equal(Application.Current.Resources["NavigationPrimary"], username.BackgroundColor);
 
             username.Text = "jan";
             Assert.Equal("jan", login.ViewModel.Username);
@@ -29,15 +29,16 @@ namespace DriverApp.Tests
         [InlineData("jan", "Jan123!", typeof(PlanningPage))]
         [InlineData("karin", "Karin123!", typeof(PlanningPage))]
         [InlineData("nadia", "Nadia123!", typeof(NightPlanningPage))]
-        public async Task AStoredTokenOpensThePlanningOfTheUsersRole(string user, string password, System.Type expected)
+        public async Task ASecondStartWithTheStoredTokenOpensThePlanningOfTheUsersRole(string user, string password, System.Type expected)
         {
             await using var app = await AppHost.Start();
-            Assert.True(await app.Get<IAuthenticationService>().Login(user, password));
+            await Ui.LogIn(user, password);
+            await AppHost.WaitFor<Page>(page => page.GetType() == expected);
 
             var page = await app.Launch();
 
             Assert.IsType(expected, page);
-            Assert.IsType<MainPage>(Xamarin.Forms.Application.Current.MainPage is NavigationPage navigation ? navigation.CurrentPage : null);
+            Assert.IsType<MainPage>(((NavigationPage)Application.Current.MainPage).RootPage);
         }
     }
 }

@@ -242,7 +242,20 @@ namespace DriverApp
 
             Resources.Add("InvertedBooleanConverter", new InvertedBooleanConverter());
 
-            ControlTemplate activityStatusButton = new ControlTemplate();
+            ControlTemplate activityStatusButton = new ControlTemplate(() =>
+            {
+                var statusButton = new Button { Style = (Style)Resources["RedBackGroundWithWhiteTextButtonStyle"], Margin = new Thickness(10) };
+                statusButton.SetBinding(Button.TextProperty, "ParentViewModel.StatusButtonText");
+                statusButton.SetBinding(Button.CommandProperty, "ParentViewModel.StatusChange");
+                Grid.SetRow(statusButton, 1);
+
+                var grid = new Grid { RowSpacing = 0 };
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                grid.Children.Add(new ContentPresenter());
+                grid.Children.Add(statusButton);
+                return grid;
+            });
             Resources.Add("ActivityStatusButton", activityStatusButton);
 
             Resources.Add("PrivacyPolicyUrl", "https://www.company.example/privacyverklaring");

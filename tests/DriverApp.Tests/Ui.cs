@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DriverApp.Tests
+{
+    // What a user does on a page, and what a test reads back.
+    internal static class Ui
+    {
+        public static IEnumerable<T> Descendants<T>(this Element root)
+        {
+            foreach (var child in root.LogicalChildren)
+            {
+                if (child is T match)
+                {
+                    yield return match;
+                }
+
+                foreach (var descendant in child.Descendants<T>())
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        public static void Tap(this Button button) => button.SendClicked();
+
+        public static void Tap(this VisualElement element) => Assert.True(Xamarin.CommunityToolkit.Effects.TouchEffect.SendTapped(element));
+
+        public static async Task LogIn(string user, string password)
+        {
+            var login = await AppHost.WaitFor<DriverApp.Views.LoginPage>();
+            login.FindByName<Entry>("Username").Text = user;
+            login.FindByName<Entry>("Password").Text = password;
+            login.Descendants<Button>().Single(b => b.Command == login.ViewModel.Login).Tap();
+        }
+
+        public static DriverApp.Views.MainPage Flyout => (DriverApp.Views.MainPage)((NavigationPage)Application.Current.MainPage).RootPage;
+
+        public static StackLayout MenuRow(object command) => Flyout.Flyout.Descendants<StackLayout>().Single(x => Xamarin.CommunityToolkit.Effects.TouchEffect.GetCommand(x) == command);
+
+        public static async Task Eventually(Func<Task<bool>> condition)
+        {
+            var until = DateTime.UtcNow.AddSeconds(20);
+            while (!await condition())
+            {
+                if (DateTime.UtcNow > until)
+                {
+                    throw new TimeoutException("The condition was not met in time.");
+                }
+
+                await Task.Delay(20);
+            }
+        }
+
+        public static async Task<JObject> BackendState(this AppHost app)
+        {
+            using var client = new HttpClient();
+            return JObject.Parse(await client.GetStringAsync(app.Backend.BaseUrl + "/_stub/state"));
+        }
+    }
+}
