@@ -48,11 +48,11 @@ namespace DriverApp.Tests
         [Fact]
         public async Task AnExpiredSessionThatCannotBeRefreshedLeadsToTheLoginWithAnAlert()
         {
-            await using var app = await AppHost.Start(new BackendOptions { TokenLifetime = 1, RefreshLifetime = 1 });
+            await using var app = await AppHost.Start(new BackendOptions { TokenLifetime = 3, RefreshLifetime = 3 });
             await Ui.LogIn("jan", "Jan123!");
             var planning = await AppHost.WaitFor<PlanningPage>();
             var shown = UserDialogs.Shown.Count;
-            await Task.Delay(1500);
+            await Task.Delay(3500);
 
             planning.Descendants<RefreshView>().Single().IsRefreshing = true;
 
