@@ -40,6 +40,26 @@ namespace DriverApp.Tests
             login.Descendants<Button>().Single(b => b.Command == login.ViewModel.Login).Tap();
         }
 
+        public static async Task<DriverApp.Views.PlanningPage> LogInToPlanning(string user = "jan", string password = "Jan123!")
+        {
+            await LogIn(user, password);
+            var planning = await AppHost.WaitFor<DriverApp.Views.PlanningPage>();
+            await Loaded(planning);
+            return planning;
+        }
+
+        public static Task Loaded(DriverApp.Views.PlanningPage planning)
+            => Eventually(() => Task.FromResult(!planning.ViewModel.IsLoading && Cards(planning).Any()));
+
+        public static IEnumerable<View> Cards(DriverApp.Views.PlanningPage planning)
+            => planning.Descendants<CollectionView>().Single().RealizedItems.Where(x => x.BindingContext is DriverApp.Models.PlanningPage.PlanningActivityCardListItem);
+
+        public static void Open(View card)
+            => card.Descendants<VisualElement>().First(x => Xamarin.CommunityToolkit.Effects.TouchEffect.GetCommand(x) != null).Tap();
+
+        public static View Card(DriverApp.Views.PlanningPage planning, System.Func<DriverApp.Domain.DriverActivity, bool> activity)
+            => Cards(planning).First(x => activity(((DriverApp.Models.PlanningPage.PlanningActivityCardListItem)x.BindingContext).DriverActivity));
+
         public static DriverApp.Views.MainPage Flyout => (DriverApp.Views.MainPage)((NavigationPage)Application.Current.MainPage).RootPage;
 
         public static StackLayout MenuRow(object command) => Flyout.Flyout.Descendants<StackLayout>().Single(x => Xamarin.CommunityToolkit.Effects.TouchEffect.GetCommand(x) == command);

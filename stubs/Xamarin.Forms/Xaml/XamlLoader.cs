@@ -859,7 +859,6 @@ namespace Xamarin.Forms.Xaml
                 return;
             }
 
-            var values = children.Select(CreateValue).ToList();
             var property = ownerType == null ? FindClrProperty(instance.GetType(), propertyName) : null;
             var bindable = FindBindableProperty(ownerType ?? instance.GetType(), propertyName);
             object current = null;
@@ -873,9 +872,21 @@ namespace Xamarin.Forms.Xaml
             }
 
             var propertyType = bindable?.ReturnType ?? property?.PropertyType;
-            var first = values[0];
             var isCollection = current != null && !(current is string)
                 && (current is IList || current is IDictionary || current is ResourceDictionary || IsGenericCollection(current.GetType()));
+            if (isCollection && children.Count > 1)
+            {
+                // Each item is added before the next is built, so a later item can use an earlier one as a StaticResource.
+                foreach (var child in children)
+                {
+                    AddToCollection(propertyElement, instance, current, CreateValue(child));
+                }
+
+                return;
+            }
+
+            var values = children.Select(CreateValue).ToList();
+            var first = values[0];
             var canAssign = values.Count == 1 && propertyType != null && (first == null || propertyType.IsInstanceOfType(first))
                 && (bindable != null || (property != null && property.CanWrite));
             var replacesCollection = canAssign && (first is IList || first is IDictionary || first is ResourceDictionary || !(current is IList));
