@@ -48,6 +48,9 @@ namespace DriverApp.Views
             var isVisibleConverter = new IsVisibleStringToBoolValueConverter();
 
             ActivityTab = this;
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ActivityTab", ActivityTab);
             this.SetBinding(TitleProperty, "Title");
             ControlTemplate = (ControlTemplate)Application.Current.Resources["ActivityStatusButton"];
             Visual = VisualMarker.Material;
