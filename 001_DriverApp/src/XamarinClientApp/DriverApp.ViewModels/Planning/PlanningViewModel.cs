@@ -154,13 +154,13 @@ namespace DriverApp.ViewModels.Planning
 
         private async Task OnReload(bool forceRefresh)
         {
+            if (IsLoading)
+            {
+                return;
+            }
+
             try
             {
-                if (IsLoading)
-                {
-                    return;
-                }
-
                 IsLoading = true;
 
                 var response = await _driverService.GetSchedule(forceRefresh: forceRefresh);
