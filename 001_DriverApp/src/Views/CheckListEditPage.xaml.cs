@@ -1,3 +1,4 @@
+using DriverApp.Domain;
 using DriverApp.ViewModels.CheckListTab;
 using ReactiveUI.XamForms;
 using Xamarin.Forms;
@@ -96,6 +97,27 @@ namespace DriverApp.Views
                     }
                 }
             };
+        }
+
+        private DataTemplate CreatePickerItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var label = new Label();
+                label.SetBinding(Label.TextProperty, new Binding(".", converter: (IValueConverter)FindResource("RequiredSymbolConverter")));
+
+                var picker = new Picker { Style = (Style)FindResource("PickerStyle") };
+                picker.SetBinding(Picker.ItemsSourceProperty, nameof(ChecklistItem.Options));
+                picker.SetBinding(Picker.SelectedItemProperty, nameof(ChecklistItem.Value));
+
+                var content = new StackLayout { Padding = new Thickness(5) };
+                content.Children.Add(label);
+                content.Children.Add(picker);
+
+                var container = new StackLayout();
+                container.Children.Add(content);
+                return container;
+            });
         }
 
         private object FindResource(string key) =>

@@ -32,27 +32,6 @@ namespace DriverApp.Views
             });
         }
 
-        private DataTemplate CreatePickerItemTemplate()
-        {
-            return new DataTemplate(() =>
-            {
-                var label = new Label();
-                label.SetBinding(Label.TextProperty, new Binding(".", converter: (IValueConverter)FindResource("RequiredSymbolConverter")));
-
-                var picker = new Picker { Style = (Style)FindResource("PickerStyle") };
-                picker.SetBinding(Picker.ItemsSourceProperty, nameof(ChecklistItem.Options));
-                picker.SetBinding(Picker.SelectedItemProperty, nameof(ChecklistItem.Value));
-
-                var content = new StackLayout { Padding = new Thickness(5) };
-                content.Children.Add(label);
-                content.Children.Add(picker);
-
-                var container = new StackLayout();
-                container.Children.Add(content);
-                return container;
-            });
-        }
-
         private DataTemplate CreateEntryItemTemplate()
         {
             return new DataTemplate(() =>

@@ -20,9 +20,9 @@ namespace DriverApp.Services.Events
     public class DriverServiceEvents : IDriverServiceEvents
     {
         private readonly Subject<IEnumerable<TowingOrder>> _scheduleRefreshed = new Subject<IEnumerable<TowingOrder>>();
-        private readonly Subject<ActivityDetailsRefreshedEvent> _activityDetailsRefreshed = new Subject<ActivityDetailsRefreshedEvent>();
+        private readonly ReplaySubject<ActivityDetailsRefreshedEvent> _activityDetailsRefreshed = new ReplaySubject<ActivityDetailsRefreshedEvent>(1);
         private readonly Subject<ActivityDetailsRefreshFailedEvent> _activityDetailsRefreshFailed = new Subject<ActivityDetailsRefreshFailedEvent>();
-        private readonly Subject<SalvorAutographRefreshedEvent> _salvorAutographRefreshed = new Subject<SalvorAutographRefreshedEvent>();
+        private readonly ReplaySubject<SalvorAutographRefreshedEvent> _salvorAutographRefreshed = new ReplaySubject<SalvorAutographRefreshedEvent>(1);
         private readonly Subject<ReportedEnrouteEvent> _reportedEnroute = new Subject<ReportedEnrouteEvent>();
         private readonly Subject<ReportedArrivedEvent> _reportedArrived = new Subject<ReportedArrivedEvent>();
 

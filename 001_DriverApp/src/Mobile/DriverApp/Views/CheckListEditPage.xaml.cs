@@ -48,34 +48,6 @@ namespace DriverApp.Views {
             });
         }
 
-        private DataTemplate CreateCheckListItemTemplate() {
-            return new DataTemplate(() => {
-                var requiredLabel = new Label();
-                requiredLabel.SetBinding(Label.TextProperty,
-                    new Binding(".", converter: (IValueConverter)FindStaticResource("RequiredSymbolConverter")));
-
-                var picker = new Picker {
-                    StyleId = "picker",
-                    Style = (Style)FindStaticResource("PickerStyle"),
-                };
-                picker.SetBinding(Picker.SelectedItemProperty,
-                    new Binding("Value", converter: (IValueConverter)FindStaticResource("BoolDisplayConverter")));
-                picker.ItemsSource = new string[] {
-                    DriverApp.Resources.Localization.AppResource.boolean_picker_yes,
-                    DriverApp.Resources.Localization.AppResource.boolean_picker_no,
-                };
-
-                var itemLayout = new StackLayout {
-                    Padding = new Thickness(5d),
-                    Children = { requiredLabel, picker },
-                };
-
-                return new StackLayout {
-                    Children = { itemLayout },
-                };
-            });
-        }
-
         private object FindStaticResource(string key) {
             if (Resources != null && Resources.TryGetValue(key, out var value)) {
                 return value;
