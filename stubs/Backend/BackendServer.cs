@@ -142,6 +142,11 @@ namespace Backend
             _app.MapGet("/api/driver/activities/{activityId:guid}", (Guid activityId) => Locked(() =>
             {
                 var activity = _state.FindActivity(activityId);
+                if (activity?.Damage != null)
+                {
+                    activity.Damage.SvgImage = DamageSvg(activity.Damage);
+                }
+
                 return activity == null ? Results.NotFound() : Json(activity);
             }));
 
@@ -727,6 +732,15 @@ namespace Backend
             }
 
             return new DriverSchedule { Route = route, StandbyShifts = user.StandbyShifts };
+        }
+
+        // The vehicle drawing of the consignment note: an outline (styled by a style sheet, as the company's drawings are) with a circle per damage, at its x/y percentage.
+        private static string DamageSvg(Domain.Damage damage)
+        {
+            var markers = string.Concat((damage.DamageLocations ?? new List<Domain.DamageLocation>()).Select(x =>
+                string.Format(CultureInfo.InvariantCulture, "<circle class=\"{0}\" cx=\"{1}\" cy=\"{2}\" r=\"4\"/>", x.DamageType, x.X, x.Y * 2)));
+            return "<svg xmlns=\"http://www.w3.org/2000/svg\" viewBox=\"0 0 100 200\"><style>.body{fill:none;stroke:#333333;stroke-width:2}.Scratch{fill:orange}.Dent{fill:red}.Breakage{fill:darkblue}</style>"
+                + "<path class=\"body\" d=\"M30 5 L70 5 Q90 5 90 30 L90 170 Q90 195 70 195 L30 195 Q10 195 10 170 L10 30 Q10 5 30 5 Z\"/>" + markers + "</svg>";
         }
 
         private static bool IsFinished(DriverActivity activity) => activity.Status is Domain.ActivityStatus.Done or Domain.ActivityStatus.Completed;
