@@ -179,7 +179,7 @@ namespace DriverApp.Tests
 
             await AppHost.WaitFor<PlanningDetailPage>();
             await Ui.Eventually(() => Task.FromResult(!File.Exists(stored)));
-            Assert.Equal(0, await app.Reports("checklist"));
+            Assert.Equal(0, await app.ReportCount("checklist"));
         }
 
         [Fact]
@@ -299,7 +299,7 @@ namespace DriverApp.Tests
             damage.Descendants<Button>().Single().Tap();
             await TabUi.Shown(mark, DialogKind.Toast, AppResource.consignment_damage_incomplete);
             Assert.IsType<DamageCanvasPopupPage>(AppHost.ShownPage);
-            Assert.Equal(0, await app.Reports("setdamage"));
+            Assert.Equal(0, await app.ReportCount("setdamage"));
 
             damageFree.SelectedItem = damage.ViewModel.AdditionalDamageOptionList.Single(x => x.Title == AppResource.additonal_damage_option_uncontrollable);
             damage.Descendants<Button>().Single().Tap();

@@ -76,7 +76,7 @@ namespace DriverApp.Tests
         public static async Task<JToken> StoredActivity(this AppHost app, Guid activityId)
             => (await app.BackendState())["activities"].Single(x => (Guid)x["id"] == activityId);
 
-        public static async Task<int> Reports(this AppHost app, string report)
+        public static async Task<int> ReportCount(this AppHost app, string report)
             => (await app.BackendState())["messages"].Count(x => (string)x["report"] == report);
 
         public static string Photo()

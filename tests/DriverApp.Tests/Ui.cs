@@ -67,7 +67,7 @@ namespace DriverApp.Tests
         public static async Task Eventually(Func<Task<bool>> condition)
         {
             var until = DateTime.UtcNow.AddSeconds(20);
-            while (!await condition())
+            while (!await Holds(condition))
             {
                 if (DateTime.UtcNow > until)
                 {
@@ -75,6 +75,19 @@ namespace DriverApp.Tests
                 }
 
                 await Task.Delay(20);
+            }
+        }
+
+        // A list the app is still filling on another thread is read again on the next round.
+        private static async Task<bool> Holds(Func<Task<bool>> condition)
+        {
+            try
+            {
+                return await condition();
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
             }
         }
 
