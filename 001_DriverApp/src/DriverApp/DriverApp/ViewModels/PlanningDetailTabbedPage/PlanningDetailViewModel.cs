@@ -654,7 +654,9 @@ namespace DriverApp.ViewModels.PlanningDetailTabbedPage
                 return true;
             }
 
-            if (Details.ActivityType == JobActivityType.PreTrip)
+            if (Details.ActivityType == JobActivityType.PreTrip ||
+                Details.ActivityType == JobActivityType.BreakDownActivity ||
+                Details.ActivityType == JobActivityType.SalvageActivity)
             {
                 return true;
             }

@@ -13,7 +13,7 @@ using ReactiveUI;
 
 namespace DriverApp.ViewModels.Wizard
 {
-    public class CauseAndSolutionQuestionViewModel: ReactiveObject, IQuestionPage, IDisposable
+    public class CauseAndSolutionQuestionViewModel: ReactiveObject, IQuestionPage, IValidateable, IDisposable
     {
         private const string QUESTION_ID_SELECTED_CAUSE = "CAUSE_TYPE";
         private const string QUESTION_ID_SELECTED_SOLUTION = "CARRIED_OUT_ACTIVITIES";

@@ -11,7 +11,7 @@ using ReactiveUI;
 
 namespace DriverApp.ViewModels.Wizard
 {
-    public class CauseQuestionViewModel : ReactiveObject, IQuestionPage
+    public class CauseQuestionViewModel : ReactiveObject, IQuestionPage, IValidateable
     {
         private const string QUESTION_ID = "CAUSE_TYPE";
         private OptionValue _selectedCause;

@@ -8,7 +8,7 @@ using ReactiveUI;
 
 namespace DriverApp.ViewModels.Wizard
 {
-    public class CommentsQuestionViewModel : ReactiveObject, IQuestionPage
+    public class CommentsQuestionViewModel : ReactiveObject, IQuestionPage, IValidateable
     {
         [System.Obsolete("AO-10352: Other_Comments will not be used in the future anymore, but the backend will still handle it for older app-versions", true)]
         private const string QUESTION_ID = "OTHER_COMMENT";

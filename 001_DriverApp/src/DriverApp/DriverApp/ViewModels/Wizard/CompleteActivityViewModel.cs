@@ -12,7 +12,7 @@ using ReactiveUI;
 
 namespace DriverApp.ViewModels.Wizard
 {
-    public class CompleteActivityViewModel : BaseViewModel, IDialog<CompleteActivityDialogParameters, CompleteActivityDialogResult>
+    public class CompleteActivityViewModel : BaseViewModel, IInitializeAsync, IDialog<CompleteActivityDialogParameters, CompleteActivityDialogResult>
     {
         private readonly IUserDialogs _dialogService;
         private readonly ILogger<CompleteActivityViewModel> _log;

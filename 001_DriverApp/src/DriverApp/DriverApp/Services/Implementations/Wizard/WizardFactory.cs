@@ -38,7 +38,7 @@ namespace DriverApp.Services.Implementations.Wizard
 
             _causeHelperService.SelectedCause = string.Empty;
 
-            if (details.ActivityType == JobActivityType.ImActivity)
+            if (details.ActivityType == JobActivityType.ImActivity || details.ActivityType == JobActivityType.Im)
             {
                 var imPages = _wizardPageFactory.CreateImPages(details);
                 var imActivityWizardBehavior = new IMActivityWizardBehavior();

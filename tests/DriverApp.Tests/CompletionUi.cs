@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Backend;
+using DriverApp.Models.PlanningPage;
+using DriverApp.Views;
+using Newtonsoft.Json.Linq;
+using ReactiveUI.XamForms;
+using Xamarin.Forms;
+
+namespace DriverApp.Tests
+{
+    // Completing an activity: the detail's status button and paper clip, the wizard's pages, and what the back end received.
+    internal static class CompletionUi
+    {
+        public const string Load = "aaaaaaaa-0000-4000-8000-000000000006";
+        public const string Unload = "aaaaaaaa-0000-4000-8000-000000000002";
+        public const string Breakdown = "aaaaaaaa-0000-4000-8000-000000000003";
+        public const string Salvage = "aaaaaaaa-0000-4000-8000-000000000004";
+        public const string Im = "aaaaaaaa-0000-4000-8000-000000000005";
+
+        // The seed with changes: given activities started, the users' autographs already stored, and more.
+        public static BackendOptions Seed(Action<JObject> edit = null, params string[] started)
+        {
+            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            foreach (var user in seed["users"])
+            {
+                user["autograph"] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+            }
+
+            foreach (var id in started)
+            {
+                Activity(seed, id)["status"] = "Started";
+            }
+
+            edit?.Invoke(seed);
+            var path = Path.Combine(Path.GetTempPath(), "driverapp-seed-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(path, seed.ToString());
+            return new BackendOptions { DataPath = path };
+        }
+
+        public static JToken Activity(JToken state, string id) => state["activities"].Single(x => (string)x["id"] == id);
+
+        public static async Task<T> Open<T>(string activityId, string user = "jan", string password = "Jan123!")
+            where T : Page
+        {
+            var planning = await Ui.LogInToPlanning(user, password);
+            await Ui.Eventually(() => Task.FromResult(Ui.Cards(planning).Any(x => ((PlanningActivityCardListItem)x.BindingContext).DriverActivity.ActivityId == Guid.Parse(activityId))));
+            Ui.Open(Ui.Card(planning, a => a.ActivityId == Guid.Parse(activityId)));
+            var page = await AppHost.WaitFor<T>();
+            await Ui.Eventually(() => Task.FromResult(page.BindingContext switch
+            {
+                DriverApp.ViewModels.PlanningDetailTabbedPage.PlanningDetailViewModel vm => vm.Details != null && !vm.IsLoading,
+                DriverApp.ViewModels.PlanningDetailTabbedPage.PlanningIMDetailViewModel vm => vm.Details != null && !vm.IsLoading,
+                _ => false
+            }));
+            return page;
+        }
+
+        public static Button StatusButton(PlanningDetailPage detail)
+            => detail.Children.First().Descendants<Button>().Single(b => b.Command == detail.ViewModel.StatusChange);
+
+        public static Button StatusButton(PlanningIMDetailPage detail)
+            => detail.Descendants<Button>().Single(b => b.Command == detail.ViewModel.StatusChange);
+
+        // The paper clip in the title bar.
+        public static void TapAttach(Page page)
+        {
+            var clip = NavigationPage.GetTitleView(page).Descendants<View>().Single(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            clip.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(clip);
+        }
+
+        public static async Task<CompleteActivityPage> Wizard()
+        {
+            var page = await AppHost.WaitFor<CompleteActivityPage>();
+            await Ui.Eventually(() => Task.FromResult(page.ViewModel.Wizard != null && Question(page) != null));
+            return page;
+        }
+
+        public static View Question(CompleteActivityPage page) => page.FindByName<ViewModelViewHost>("ViewHost").Content;
+
+        // Taps a button and waits until its command has run.
+        public static async Task Run(Button button)
+        {
+            var executing = false;
+            using (((ReactiveUI.IReactiveCommand)button.Command).IsExecuting.Subscribe(x => executing = x))
+            {
+                button.Tap();
+                await Ui.Eventually(() => Task.FromResult(!executing));
+            }
+        }
+
+        public static Task Next(CompleteActivityPage page) => Run(page.FindByName<Button>("NextButton"));
+
+        public static void Choose(CompleteActivityPage page, string label)
+            => Question(page).Descendants<RadioButton>().Single(x => (string)x.Content == label).IsChecked = true;
+
+        public static void Pick(Picker picker, string label)
+            => picker.SelectedItem = picker.ItemsSource.Cast<DriverApp.Models.Wizard.OptionValue>().Single(x => x.Label == label);
+
+        public static IEnumerable<string> Labels(Picker picker)
+            => picker.ItemsSource.Cast<DriverApp.Models.Wizard.OptionValue>().Select(x => x.Label);
+
+        public static async Task<List<JToken>> Reports(this AppHost app, string activityId)
+            => (await app.BackendState())["messages"].Where(x => (string)x["activityId"] == activityId).ToList();
+
+        public static async Task<string[]> Answers(this AppHost app, string activityId, string report = "done")
+        {
+            var done = (await app.Reports(activityId)).Single(x => (string)x["report"] == report);
+            return done["body"]["payLoad"]["answers"].Select(x => $"{x["questionId"]}={x["value"]}").ToArray();
+        }
+
+        public static Task Shown(string message, DialogKind kind)
+            => Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.ToList().Any(x => x.Kind == kind && x.Message == message)));
+    }
+}
