@@ -73,9 +73,57 @@ namespace DriverApp.Tests
             clip.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(clip);
         }
 
-        public static async Task<CompleteActivityPage> Wizard()
+        // Chooses an option of the paper clip's menu; done when what the option started has finished.
+        public static Task Attach(PlanningDetailPage detail, string option)
         {
-            var page = await AppHost.WaitFor<CompleteActivityPage>();
+            UserDialogs.ActionSheetChoices.Enqueue(option);
+            return Run(detail.ViewModel.OpenAttachmentDialog, () => TapAttach(detail));
+        }
+
+        public static Android.App.NotificationManager Shade
+            => (Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
+
+        public static string Photo()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "driverapp-photo-" + Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3, 0xFF, 0xD9 });
+            return path;
+        }
+
+        public static async Task<DriverApp.Views.Popups.MultiLinePromptPopup> Prompt()
+        {
+            await Ui.Eventually(() => Task.FromResult(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any()));
+            return (DriverApp.Views.Popups.MultiLinePromptPopup)Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last();
+        }
+
+        // Does what opens a page and returns the page once it has appeared (and its view is activated).
+        public static async Task<T> Appears<T>(Action open)
+            where T : Page
+        {
+            var appeared = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            void OnAppearing(object sender, Page page)
+            {
+                if (page is T shown)
+                {
+                    appeared.TrySetResult(shown);
+                }
+            }
+
+            Application.Current.PageAppearing += OnAppearing;
+            try
+            {
+                open();
+                return await appeared.Task.WaitAsync(TimeSpan.FromSeconds(20));
+            }
+            finally
+            {
+                Application.Current.PageAppearing -= OnAppearing;
+            }
+        }
+
+        public static async Task<CompleteActivityPage> Wizard(Action open)
+        {
+            var page = await Appears<CompleteActivityPage>(open);
             await Ui.Eventually(() => Task.FromResult(page.ViewModel.Wizard != null && Question(page) != null));
             return page;
         }
@@ -83,12 +131,14 @@ namespace DriverApp.Tests
         public static View Question(CompleteActivityPage page) => page.FindByName<ViewModelViewHost>("ViewHost").Content;
 
         // Taps a button and waits until its command has run.
-        public static async Task Run(Button button)
+        public static Task Run(Button button) => Run((ReactiveUI.IReactiveCommand)button.Command, () => button.Tap());
+
+        public static async Task Run(ReactiveUI.IReactiveCommand command, Action tap)
         {
             var executing = false;
-            using (((ReactiveUI.IReactiveCommand)button.Command).IsExecuting.Subscribe(x => executing = x))
+            using (command.IsExecuting.Subscribe(x => executing = x))
             {
-                button.Tap();
+                tap();
                 await Ui.Eventually(() => Task.FromResult(!executing));
             }
         }
