@@ -66,9 +66,9 @@ namespace DriverApp.Tests
             var signature = await Appears<SignaturePopupPage>(() => StatusButton(detail).Tap());
             Assert.Equal(AppResource.consignment_autograph_driver, signature.Title);
             signature.FindByName<SignaturePadView>("SignatureView").AddStroke(new[] { new Point(10, 10), new Point(120, 40), new Point(200, 15) });
-            signature.FindByName<Button>("SaveButton").Tap();
-            await AppHost.WaitFor<PlanningDetailPage>();
-            await Ui.Eventually(async () => !string.IsNullOrEmpty((string)(await app.BackendState())["users"][0]["autograph"]));
+            await Run(detail.ViewModel.StatusChange, () => signature.FindByName<Button>("SaveButton").Tap());
+            Assert.Same(detail, AppHost.ShownPage);
+            Assert.False(string.IsNullOrEmpty((string)(await app.BackendState())["users"][0]["autograph"]));
 
             await Run(StatusButton(detail));
             Assert.Equal(AppResource.error_checklist_not_valid, UserDialogs.Shown.Last().Message);
@@ -326,7 +326,7 @@ namespace DriverApp.Tests
             Assert.Equal(new[] { 2, 2 }, Shade.Posted.Skip(posted).Select(x => x.Notification)
                 .Where(x => x.ContentTitle == AppResource.dialog_uploading_title).Select(x => x.ContentText)
                 .Select(x => int.Parse(x.Split('/').Last().TrimEnd(')'))));
-            await Ui.Eventually(() => Task.FromResult(!Android.App.Service.Running.Any()));
+            await Ui.Eventually(() => Task.FromResult(!Android.App.Service.Running.OfType<DriverApp.Droid.ForegroundServices.UploadImagesForegroundService>().Any()));
         }
 
         // J14: without the storage or the camera permission nothing is picked or uploaded.

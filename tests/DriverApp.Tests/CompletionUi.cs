@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Backend;
-using DriverApp.Models.PlanningPage;
 using DriverApp.Views;
 using Newtonsoft.Json.Linq;
 using ReactiveUI.XamForms;
@@ -48,8 +47,19 @@ namespace DriverApp.Tests
             where T : Page
         {
             var planning = await Ui.LogInToPlanning(user, password);
-            await Ui.Eventually(() => Task.FromResult(Ui.Cards(planning).Any(x => ((PlanningActivityCardListItem)x.BindingContext).DriverActivity.ActivityId == Guid.Parse(activityId))));
-            Ui.Open(Ui.Card(planning, a => a.ActivityId == Guid.Parse(activityId)));
+            await Ui.Eventually(() =>
+            {
+                try
+                {
+                    Ui.Open(Ui.Card(planning, a => a.ActivityId == Guid.Parse(activityId)));
+                    return Task.FromResult(true);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The planning is still being (re)loaded: the card is missing or not bound yet.
+                    return Task.FromResult(false);
+                }
+            });
             var page = await AppHost.WaitFor<T>();
             await Ui.Eventually(() => Task.FromResult(page.BindingContext switch
             {
