@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using DriverApp.Resources.Localization;
 using DriverApp.Views;
-using Newtonsoft.Json.Linq;
 using SignaturePad.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;

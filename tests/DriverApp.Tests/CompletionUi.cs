@@ -172,8 +172,5 @@ namespace DriverApp.Tests
             var done = (await app.Reports(activityId)).Single(x => (string)x["report"] == report);
             return done["body"]["payLoad"]["answers"].Select(x => $"{x["questionId"]}={x["value"]}").ToArray();
         }
-
-        public static Task Shown(string message, DialogKind kind)
-            => Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.ToList().Any(x => x.Kind == kind && x.Message == message)));
     }
 }
