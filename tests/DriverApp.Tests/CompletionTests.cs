@@ -30,12 +30,12 @@ namespace DriverApp.Tests
 
             await Run(StatusButton(detail));
             Assert.Equal(AppResource.activity_no_signature_dialog_description, UserDialogs.Shown.Last().Message);
-            Assert.Empty(await app.Reports(Unload));
+            Assert.Empty(await app.MessagesFor(Unload));
 
             UserDialogs.ConfirmAnswers.Enqueue(true);
             StatusButton(detail).Tap();
             var planning = await AppHost.WaitFor<PlanningPage>();
-            var reports = await app.Reports(Unload);
+            var reports = await app.MessagesFor(Unload);
             Assert.Equal(new[] { "signature", "quick-unload-done" }, reports.Select(x => (string)x["report"]));
             Assert.Equal("werkplaats@devries-auto.example", (string)reports[0]["body"]["payLoad"]["email"]);
             Assert.Equal(new[] { "ACTIVITY_RESULT=Completed" }, await app.Answers(Unload, "quick-unload-done"));
@@ -71,7 +71,7 @@ namespace DriverApp.Tests
 
             await Run(StatusButton(detail));
             Assert.Equal(AppResource.error_checklist_not_valid, UserDialogs.Shown.Last().Message);
-            Assert.Empty(await app.Reports(Unload));
+            Assert.Empty(await app.MessagesFor(Unload));
         }
 
         // J13: a load's wizard: unload location, the driver's depot pre-selected, comments; the answers go with the done report.
@@ -139,7 +139,7 @@ namespace DriverApp.Tests
 
             wizard.SendBackButtonPressed();
             await AppHost.WaitFor<PlanningDetailPage>();
-            Assert.Equal(new[] { "finaldestination" }, (await app.Reports(Load)).Select(x => (string)x["report"]));
+            Assert.Equal(new[] { "finaldestination" }, (await app.MessagesFor(Load)).Select(x => (string)x["report"]));
         }
 
         // J13: breakdown to the depot: the unsuccessful causes, cause and solution required, comments required for "Anders".
@@ -235,7 +235,7 @@ namespace DriverApp.Tests
             await Run(StatusButton(detail));
             await Ui.Eventually(() => Task.FromResult(StatusButton(detail).Text == AppResource.activitydetails_statusbutton_arrived.ToUpper()));
             await Run(StatusButton(detail));
-            Assert.Equal(new[] { "enroute", "arrived" }, (await app.Reports(Im)).Select(x => (string)x["report"]));
+            Assert.Equal(new[] { "enroute", "arrived" }, (await app.MessagesFor(Im)).Select(x => (string)x["report"]));
 
             var wizard = await Wizard(() => StatusButton(detail).Tap());
             Assert.Equal(AppResource.im_report_situation, wizard.Title);
@@ -273,7 +273,7 @@ namespace DriverApp.Tests
             prompt.FindByName<Button>("ConfirmButton").Tap();
 
             await AppHost.WaitFor<PlanningPage>();
-            var report = (await app.Reports(Im)).Single();
+            var report = (await app.MessagesFor(Im)).Single();
             Assert.Equal("im-emptyride", (string)report["report"]);
             Assert.Equal("Voertuig was al weg", (string)report["body"]["payLoad"]);
             Assert.Equal("Completed", (string)Activity(await app.BackendState(), Im)["status"]);
@@ -299,7 +299,7 @@ namespace DriverApp.Tests
             await attaching;
             (await Appears<MultilineDialogPage>(() => attaching = Attach(detail, AppResource.attachmentmenu_add_note))).SendBackButtonPressed();
             await attaching;
-            Assert.Single((await app.Reports(Salvage)).Where(x => (string)x["report"] == "comment"));
+            Assert.Single((await app.MessagesFor(Salvage)).Where(x => (string)x["report"] == "comment"));
             Assert.Same(detail, AppHost.ShownPage);
         }
 
@@ -370,12 +370,12 @@ namespace DriverApp.Tests
             prompt.FindByName<Editor>("Editor").Text = "Toch niet";
             prompt.FindByName<Button>("CancelButton").Tap();
             await attaching;
-            Assert.Empty(await app.Reports(Salvage));
+            Assert.Empty(await app.MessagesFor(Salvage));
 
             attaching = Attach(detail, AppResource.emptyridemenu_title);
             (await Prompt()).FindByName<Button>("ConfirmButton").Tap();
             await AppHost.WaitFor<PlanningPage>();
-            Assert.Equal("emptyride", (string)(await app.Reports(Salvage)).Single()["report"]);
+            Assert.Equal("emptyride", (string)(await app.MessagesFor(Salvage)).Single()["report"]);
             Assert.Equal("Done", (string)Activity(await app.BackendState(), Salvage)["status"]);
         }
 
@@ -412,7 +412,7 @@ namespace DriverApp.Tests
             }
 
             Assert.Same(detail, AppHost.ShownPage);
-            Assert.Empty(await app.Reports(Salvage));
+            Assert.Empty(await app.MessagesFor(Salvage));
         }
     }
 }

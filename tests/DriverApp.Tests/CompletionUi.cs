@@ -164,12 +164,12 @@ namespace DriverApp.Tests
         public static IEnumerable<string> Labels(Picker picker)
             => picker.ItemsSource.Cast<DriverApp.Models.Wizard.OptionValue>().Select(x => x.Label);
 
-        public static async Task<List<JToken>> Reports(this AppHost app, string activityId)
+        public static async Task<List<JToken>> MessagesFor(this AppHost app, string activityId)
             => (await app.BackendState())["messages"].Where(x => (string)x["activityId"] == activityId).ToList();
 
         public static async Task<string[]> Answers(this AppHost app, string activityId, string report = "done")
         {
-            var done = (await app.Reports(activityId)).Single(x => (string)x["report"] == report);
+            var done = (await app.MessagesFor(activityId)).Single(x => (string)x["report"] == report);
             return done["body"]["payLoad"]["answers"].Select(x => $"{x["questionId"]}={x["value"]}").ToArray();
         }
     }
