@@ -256,7 +256,7 @@ namespace DriverApp.Tests
 
             await AppHost.WaitFor<PlanningPage>();
             Assert.Equal(new[] { "IM_CAUSE_TYPE=Accident", "licenseplates=AB-12-CD" }, await app.Answers(Im));
-            Assert.Equal("Completed", (string)Activity(await app.BackendState(), Im)["status"]);
+            Assert.Equal("Done", (string)Activity(await app.BackendState(), Im)["status"]);
         }
 
         // J15: the IM paper clip offers only the empty ride; confirmed with a comment it is reported and the planning shown.
@@ -276,7 +276,7 @@ namespace DriverApp.Tests
             var report = (await app.MessagesFor(Im)).Single();
             Assert.Equal("im-emptyride", (string)report["report"]);
             Assert.Equal("Voertuig was al weg", (string)report["body"]["payLoad"]);
-            Assert.Equal("Completed", (string)Activity(await app.BackendState(), Im)["status"]);
+            Assert.Equal("Done", (string)Activity(await app.BackendState(), Im)["status"]);
         }
 
         // J14: a note from the paper clip is stored; an empty or a cancelled note is not sent.

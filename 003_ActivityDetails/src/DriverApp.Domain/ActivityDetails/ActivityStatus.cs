@@ -7,6 +7,6 @@ namespace DriverApp.Domain
         Arrived,
         Started,
         Done,
-        Completed
+        Completed = Done
     }
 }
