@@ -48,6 +48,7 @@ namespace DriverApp.Services.Api.Dto
                            YearOfManufacture = job.YearOfManufacture,
                            DriverName = job.DriverName,
                            DriverPhone = job.DriverPhone,
+                           WebAppUrl = job.WebAppUrl,
                            AssignedDriverId = job.AssignedDriverId,
                            AssignedDriverName = job.AssignedDriverName,
                            AssignedTowingVehicleId = job.AssignedTowingVehicleId,

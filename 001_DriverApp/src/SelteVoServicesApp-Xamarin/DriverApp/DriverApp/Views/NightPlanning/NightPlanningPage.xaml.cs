@@ -119,6 +119,7 @@ namespace DriverApp.Views {
             var ValidationCollectionView = new CollectionView();
             ValidationCollectionView.SetBinding(ItemsView.ItemsSourceProperty, nameof(NightPlanningListItemViewModel.ValidationWarnings));
             ValidationCollectionView.SetBinding(IsVisibleProperty, nameof(NightPlanningListItemViewModel.HasValidationWarnings));
+            ValidationCollectionView.ItemTemplate = CreateValidationItemTemplate();
 
             // actions
             var btnAccept = new Button();

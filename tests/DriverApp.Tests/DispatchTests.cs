@@ -1,0 +1,150 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using DriverApp.Resources.Localization;
+using DriverApp.Views;
+using Newtonsoft.Json.Linq;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DriverApp.Tests
+{
+    public class DispatchTests
+    {
+        [Fact]
+        public async Task TheNightPlanningListsOrdersAndAssignedJobsAcceptsAssignsAndOpensAnOrderInThePortal()
+        {
+            await using var app = await AppHost.Start();
+            var page = await DispatchUi.LogInToNightPlanning();
+
+            var cards = DispatchUi.Cards(page).Select(DispatchUi.Item).ToList();
+            Assert.Equal(7, cards.Count);
+            Assert.True(cards[4].IsSeperator);
+
+            var card = DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000011");
+            Assert.Contains(card.Descendants<Label>(), x => x.Text == AppResource.validation_licenseplate_of_vehicle_is_not_defined);
+            DispatchUi.Button(card, DispatchUi.Item(card).AcceptOrder).Tap();
+            await Ui.Eventually(async () => (string)(await app.BackendState())["nightPlanningOrders"][0]["jobId"] != null);
+
+            var dialog = await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
+            var salvor = dialog.FindByName<Picker>("SalvorSelection");
+            salvor.SelectedIndex = 0;
+            var vehicle = dialog.FindByName<Picker>("TowingVehicleSelection");
+            Assert.NotNull(vehicle.SelectedItem);
+            dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Assign).Tap();
+            page = await AppHost.WaitFor<NightPlanningPage>();
+            var state = await app.BackendState();
+            Assert.Contains(state["assignedJobs"], x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000014");
+
+            UserDialogs.ActionSheetChoices.Enqueue(AppResource.night_planning_open_order_in_portal);
+            card = DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000015");
+            DispatchUi.Button(card, DispatchUi.Item(card).OpenContextDialog).Tap();
+            await Ui.Eventually(() => Task.FromResult(Browser.Opened.Contains("https://portal.example.com/orders/0d000000-0000-4000-8000-000000000015")));
+        }
+
+        [Fact]
+        public async Task ANewOrderWithItsCustomerTypeLocationsNoteAndPlateIsPosted()
+        {
+            await using var app = await AppHost.Start();
+            var page = await DispatchUi.LogInToNightPlanning();
+            var dialog = await DispatchUi.OpenCreateOrder(page);
+            var vm = dialog.ViewModel;
+
+            dialog.FindByName<Picker>("CustomerSelection").SelectedIndex = 0;
+            dialog.FindByName<Picker>("OrderTypeSelection").SelectedItem = DispatchUi.OrderType(dialog, DriverApp.Domain.OrderType.Transportation);
+            dialog.Descendants<Editor>().Single().Text = "Sleutel ligt bij de buren";
+            dialog.Descendants<Entry>().Last().Text = "AB-123-C";
+            await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
+            var save = dialog.Descendants<Button>().Single(x => x.Command == vm.Submit);
+            Assert.False(save.IsEnabled);
+            await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("DestinationView"), "Damrak", "1", "Amsterdam");
+            Assert.True(save.IsEnabled);
+            save.Tap();
+
+            page = await AppHost.WaitFor<NightPlanningPage>();
+            var order = (await app.BackendState())["nightPlanningOrders"].Last();
+            Assert.Equal("Transportation", (string)order["orderType"]);
+            Assert.Equal("Sleutel ligt bij de buren", (string)order["orderNote"]);
+            Assert.Equal("AB-123-C", (string)order["licensePlate"]);
+            Assert.Equal("Autolease Nederland", (string)order["customerName"]);
+            Assert.Contains("Croeselaan", (string)order["locationDescription"]);
+            await Ui.Eventually(() => Task.FromResult(DispatchUi.Cards(page).Any(x => !DispatchUi.Item(x).IsSeperator && DispatchUi.Item(x).OrderNote == "Sleutel ligt bij de buren")));
+        }
+
+        [Fact]
+        public async Task AssigningWaitsForASalvorAndATowingVehicleAndAReassignMovesTheJob()
+        {
+            await using var app = await AppHost.Start();
+            var page = await DispatchUi.LogInToNightPlanning();
+            var dialog = await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
+            var assign = dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Assign);
+            Assert.False(assign.IsEnabled);
+            dialog.FindByName<Picker>("TowingVehicleSelection").SelectedIndex = 0;
+            assign.Tap();
+            Assert.False(assign.IsEnabled);
+            dialog.SendBackButtonPressed();
+            page = await AppHost.WaitFor<NightPlanningPage>();
+
+            dialog = await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000015");
+            var salvors = dialog.FindByName<Picker>("SalvorSelection");
+            Assert.Equal(new[] { "Jan de Vries (0)", "Karin Smit (0)", "Piet Bakker (1)" }, salvors.Items);
+            salvors.SelectedIndex = 1;
+            Assert.Equal("T15 - 56-GHI-7", dialog.FindByName<Picker>("TowingVehicleSelection").SelectedItem.ToString());
+            dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Assign).Tap();
+
+            page = await AppHost.WaitFor<NightPlanningPage>();
+            var jobs = (await app.BackendState())["assignedJobs"];
+            Assert.DoesNotContain(jobs, x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000014");
+            var job = jobs.Single(x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000015");
+            Assert.Equal("Karin Smit", (string)job["assignedDriverName"]);
+            Assert.Equal("56-GHI-7", (string)job["assignedTowingVehicleLicensePlate"]);
+            await Ui.Eventually(() => Task.FromResult((DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000015")?.BindingContext as DriverApp.ViewModels.NightPlanning.NightPlanningListItemViewModel)?.AssignedDriverName == "Karin Smit"));
+        }
+
+        [Fact]
+        public async Task AnOrderWithErrorsIsNotAcceptedAndAnUnreachableBackEndGivesAlerts()
+        {
+            await using var app = await AppHost.Start();
+            var page = await DispatchUi.LogInToNightPlanning();
+            var card = DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000012");
+            DispatchUi.Button(card, DispatchUi.Item(card).AcceptOrder).Tap();
+            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Any(x => x.Kind == DialogKind.Toast && x.Message == AppResource.night_planning_acceptation_failed)));
+            Assert.Null((string)(await app.BackendState())["nightPlanningOrders"][1]["jobId"]);
+
+            await app.Backend.StopAsync();
+            var shown = UserDialogs.Shown.Count;
+            page.Descendants<RefreshView>().Single().IsRefreshing = true;
+            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Skip(shown).Any(x => x.Message == AppResource.night_planning_reload_failed)));
+            await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
+            Assert.Contains(UserDialogs.Shown.Skip(shown), x => x.Message == AppResource.night_planning_loading_salvors_and_towing_vehicles_failed);
+        }
+
+        [Fact]
+        public async Task SavingAnOrderNeedsACustomerATypeAnIncidentLocationAndForATransportADestination()
+        {
+            await using var app = await AppHost.Start();
+            var page = await DispatchUi.LogInToNightPlanning();
+            var dialog = await DispatchUi.OpenCreateOrder(page);
+            var save = dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Submit);
+            var type = dialog.FindByName<Picker>("OrderTypeSelection");
+            var destination = dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("DestinationView");
+
+            await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
+            Assert.False(save.IsEnabled);
+            dialog.FindByName<Picker>("CustomerSelection").SelectedIndex = 0;
+            Assert.False(save.IsEnabled);
+            type.SelectedItem = DispatchUi.OrderType(dialog, DriverApp.Domain.OrderType.RecoveryAndTransportation);
+            Assert.False(save.IsEnabled);
+            Assert.True(destination.IsVisible);
+            type.SelectedItem = DispatchUi.OrderType(dialog, DriverApp.Domain.OrderType.Assistance);
+            Assert.True(save.IsEnabled);
+            Assert.False(destination.IsVisible);
+
+            await app.Backend.StopAsync();
+            save.Tap();
+            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Any(x => x.Message == AppResource.night_planning_create_order_failed)));
+            Assert.Same(dialog, AppHost.ShownPage);
+        }
+    }
+}

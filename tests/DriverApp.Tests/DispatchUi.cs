@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using DriverApp.ViewModels.NightPlanning;
+using DriverApp.Views;
+using Xamarin.Forms;
+
+namespace DriverApp.Tests
+{
+    // The night planning and the other dispatcher and menu pages, as a user sees them.
+    internal static class DispatchUi
+    {
+        public static async Task<NightPlanningPage> LogInToNightPlanning(string user = "nadia", string password = "Nadia123!")
+        {
+            await Ui.LogIn(user, password);
+            var page = await AppHost.WaitFor<NightPlanningPage>();
+            await Loaded(page);
+            return page;
+        }
+
+        public static Task Loaded(NightPlanningPage page)
+            => Ui.Eventually(() => Task.FromResult(!page.ViewModel.IsLoading && page.ViewModel.HasItems && Cards(page).Count == page.ViewModel.Orders.Count));
+
+        public static IReadOnlyList<View> Cards(NightPlanningPage page)
+            => page.Descendants<CollectionView>().First().RealizedItems.Where(x => x.BindingContext is NightPlanningListItemViewModel).ToList();
+
+        public static View Card(NightPlanningPage page, string orderId)
+            => Cards(page).SingleOrDefault(x => !Item(x).IsSeperator && Item(x).WebAppUrl.ToString().EndsWith(orderId));
+
+        public static NightPlanningListItemViewModel Item(View card) => (NightPlanningListItemViewModel)card.BindingContext;
+
+        public static async Task<NightPlanningCreateOrderDialogPage> OpenCreateOrder(NightPlanningPage page)
+        {
+            page.ToolbarItems.Single(x => x.Command == page.ViewModel.CreateOrder).Activate();
+            var dialog = await AppHost.WaitFor<NightPlanningCreateOrderDialogPage>();
+            await Ui.Eventually(() => Task.FromResult(!dialog.ViewModel.IsLoading && dialog.ViewModel.CustomerOptions.Count > 0
+                && dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("DestinationView").ViewModel != null));
+            return dialog;
+        }
+
+        // Taps the location's pencil and fills the address form of the location dialog.
+        public static async Task EnterAddress(DriverApp.Views.ContentViews.LocationView location, string street, string number, string city)
+        {
+            location.Descendants<ContentView>().Last(x => Xamarin.CommunityToolkit.Effects.TouchEffect.GetCommand(x) != null).Tap();
+            var dialog = await AppHost.WaitFor<LocationEditDialogPage>();
+            dialog.FindByName<Entry>("StreetNameInput").Text = street;
+            dialog.FindByName<Entry>("HouseNumberInput").Text = number;
+            dialog.FindByName<Entry>("CityInput").Text = city;
+            dialog.Descendants<Xamarin.Forms.Button>().Single(x => x.Command == dialog.ViewModel.SaveAddressLocationDetails).Tap();
+            await Ui.Eventually(() => Task.FromResult(!(AppHost.ShownPage is LocationEditDialogPage)));
+        }
+
+        public static async Task<NightPlanningAssignDialogPage> OpenAssign(NightPlanningPage page, string orderId)
+        {
+            var card = Card(page, orderId);
+            card.Descendants<Button>().Single(x => x.Command == Item(card).OpenAssignModal && x.IsVisible).Tap();
+            var dialog = await AppHost.WaitFor<NightPlanningAssignDialogPage>();
+            await Ui.Eventually(() => Task.FromResult(!dialog.ViewModel.IsLoading));
+            return dialog;
+        }
+
+        public static object OrderType(NightPlanningCreateOrderDialogPage dialog, DriverApp.Domain.OrderType type)
+            => dialog.ViewModel.OrderTypeOptions.Single(x => (DriverApp.Domain.OrderType)x.Value == type);
+
+        public static Button Button(View card, object command)
+            => card.Descendants<Button>().Single(x => x.Command == command && x.IsVisible);
+    }
+}
