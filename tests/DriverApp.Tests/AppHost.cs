@@ -45,6 +45,8 @@ namespace DriverApp.Tests
 
         public async Task<Page> Launch(INotificationAction notification = null)
         {
+            // An app started earlier in this process has ended: its geofencing no longer hears the shared driver-service events.
+            (DependencyInjectionService.TryGet<DriverApp.Services.Interfaces.IGeofencingService>() as IDisposable)?.Dispose();
             Activity = new MainActivity { Intent = IntentHelper.TryCreateIntentForAction(Application.Context, notification) };
             Activity.PerformCreate(null);
             Activity.PerformStart();

@@ -1,7 +1,11 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using DriverApp.Models.CompletedAssignments;
 using DriverApp.Resources.Localization;
+using DriverApp.Services;
+using DriverApp.ViewModels.NightPlanning;
 using DriverApp.Views;
 using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
@@ -22,7 +26,7 @@ namespace DriverApp.Tests
             Assert.Equal(7, cards.Count);
             Assert.True(cards[4].IsSeperator);
 
-            var card = DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000011");
+            var card = await DispatchUi.CardOf(page, "0d000000-0000-4000-8000-000000000011");
             Assert.Contains(card.Descendants<Label>(), x => x.Text == AppResource.validation_licenseplate_of_vehicle_is_not_defined);
             DispatchUi.Button(card, DispatchUi.Item(card).AcceptOrder).Tap();
             await Ui.Eventually(async () => (string)(await app.BackendState())["nightPlanningOrders"][0]["jobId"] != null);
@@ -38,7 +42,7 @@ namespace DriverApp.Tests
             Assert.Contains(state["assignedJobs"], x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000014");
 
             UserDialogs.ActionSheetChoices.Enqueue(AppResource.night_planning_open_order_in_portal);
-            card = DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000015");
+            card = await DispatchUi.CardOf(page, "0d000000-0000-4000-8000-000000000015");
             DispatchUi.Button(card, DispatchUi.Item(card).OpenContextDialog).Tap();
             await Ui.Eventually(() => Task.FromResult(Browser.Opened.Contains("https://portal.example.com/orders/0d000000-0000-4000-8000-000000000015")));
         }
@@ -59,7 +63,7 @@ namespace DriverApp.Tests
             var save = dialog.Descendants<Button>().Single(x => x.Command == vm.Submit);
             Assert.False(save.IsEnabled);
             await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("DestinationView"), "Damrak", "1", "Amsterdam");
-            Assert.True(save.IsEnabled);
+            await Ui.Eventually(() => Task.FromResult(save.IsEnabled));
             save.Tap();
 
             page = await AppHost.WaitFor<NightPlanningPage>();
@@ -69,6 +73,7 @@ namespace DriverApp.Tests
             Assert.Equal("AB-123-C", (string)order["licensePlate"]);
             Assert.Equal("Autolease Nederland", (string)order["customerName"]);
             Assert.Contains("Croeselaan", (string)order["locationDescription"]);
+            Assert.All(order["validationResults"], x => Assert.Equal("Pass", (string)x["result"]));
             await Ui.Eventually(() => Task.FromResult(DispatchUi.Cards(page).Any(x => !DispatchUi.Item(x).IsSeperator && DispatchUi.Item(x).OrderNote == "Sleutel ligt bij de buren")));
         }
 
@@ -99,7 +104,7 @@ namespace DriverApp.Tests
             var job = jobs.Single(x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000015");
             Assert.Equal("Karin Smit", (string)job["assignedDriverName"]);
             Assert.Equal("56-GHI-7", (string)job["assignedTowingVehicleLicensePlate"]);
-            await Ui.Eventually(() => Task.FromResult((DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000015")?.BindingContext as DriverApp.ViewModels.NightPlanning.NightPlanningListItemViewModel)?.AssignedDriverName == "Karin Smit"));
+            await Ui.Eventually(() => Task.FromResult((DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000015")?.BindingContext as NightPlanningListItemViewModel)?.AssignedDriverName == "Karin Smit"));
         }
 
         [Fact]
@@ -107,14 +112,14 @@ namespace DriverApp.Tests
         {
             await using var app = await AppHost.Start();
             var page = await DispatchUi.LogInToNightPlanning();
-            var card = DispatchUi.Card(page, "0d000000-0000-4000-8000-000000000012");
+            var card = await DispatchUi.CardOf(page, "0d000000-0000-4000-8000-000000000012");
             DispatchUi.Button(card, DispatchUi.Item(card).AcceptOrder).Tap();
             await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Any(x => x.Kind == DialogKind.Toast && x.Message == AppResource.night_planning_acceptation_failed)));
             Assert.Null((string)(await app.BackendState())["nightPlanningOrders"][1]["jobId"]);
 
             await app.Backend.StopAsync();
             var shown = UserDialogs.Shown.Count;
-            page.Descendants<RefreshView>().Single().IsRefreshing = true;
+            DispatchUi.Pull(page);
             await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Skip(shown).Any(x => x.Message == AppResource.night_planning_reload_failed)));
             await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
             Assert.Contains(UserDialogs.Shown.Skip(shown), x => x.Message == AppResource.night_planning_loading_salvors_and_towing_vehicles_failed);
@@ -146,5 +151,34 @@ namespace DriverApp.Tests
             await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Any(x => x.Message == AppResource.night_planning_create_order_failed)));
             Assert.Same(dialog, AppHost.ShownPage);
         }
+
+        [Fact]
+        public async Task CompletedAssignmentsAreGroupedByDateAndRefreshed()
+        {
+            await using var app = await AppHost.Start();
+            var planning = await Ui.LogInToPlanning();
+            var activity = ((DriverApp.Models.PlanningPage.PlanningActivityCardListItem)Ui.Cards(planning).First().BindingContext).DriverActivity;
+            Ui.MenuRow(Ui.Flyout.ViewModel.OpenCompletedAssignments).Tap();
+            var page = await AppHost.WaitFor<CompletedAssignmentsPage>();
+            await Ui.Eventually(() => Task.FromResult(!page.ViewModel.IsLoading && Completed(page).Count == 3));
+
+            var cards = Completed(page);
+            Assert.Equal(new DateTime(2024, 5, 31), Assert.IsType<DateCompletedAssignmentCard>(cards[0].BindingContext).Date.Date);
+            Assert.Contains(cards[0].Descendants<Label>(), x => x.Text == string.Format("{0:dd MMMM yyyy}", new DateTime(2024, 5, 31)));
+            Assert.Equal(new[] { true, false }, cards.Skip(1).Select(x => x.Descendants<Label>().Single(l => l.Text == AppResource.completed_assignments_emptyride).IsVisible));
+
+            Assert.True(await app.Get<IDriverService>().SendOrderIsEmptyRide(activity.OrderId, activity.ActivityId, "Klant was al weg", null));
+            DispatchUi.Pull(page);
+            await Ui.Eventually(() => Task.FromResult(!page.ViewModel.IsLoading && Completed(page).Count == 5));
+            Assert.Equal(DateTime.Today, Assert.IsType<DateCompletedAssignmentCard>(Completed(page)[0].BindingContext).Date.Date);
+            Assert.IsType<DateCompletedAssignmentCard>(Completed(page)[2].BindingContext);
+
+            await app.Backend.StopAsync();
+            DispatchUi.Pull(page);
+            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.LastOrDefault()?.Message == AppResource.no_connection_alert));
+        }
+
+        private static System.Collections.Generic.IReadOnlyList<View> Completed(CompletedAssignmentsPage page)
+            => page.FindByName<CollectionView>("CollectionView").RealizedItems.Where(x => x.BindingContext is CompletedAssignmentCard).ToList();
     }
 }

@@ -25,7 +25,10 @@ namespace DriverApp.Tests
             => page.Descendants<CollectionView>().First().RealizedItems.Where(x => x.BindingContext is NightPlanningListItemViewModel).ToList();
 
         public static View Card(NightPlanningPage page, string orderId)
-            => Cards(page).SingleOrDefault(x => !Item(x).IsSeperator && Item(x).WebAppUrl.ToString().EndsWith(orderId));
+            => Cards(page).SingleOrDefault(x => x.BindingContext is NightPlanningListItemViewModel item && !item.IsSeperator && item.WebAppUrl.ToString().EndsWith(orderId));
+
+        // The order's card once the list shows it (the list is rebuilt on every reload).
+        public static Task<View> CardOf(NightPlanningPage page, string orderId) => Eventually(() => Card(page, orderId));
 
         public static NightPlanningListItemViewModel Item(View card) => (NightPlanningListItemViewModel)card.BindingContext;
 
@@ -47,16 +50,32 @@ namespace DriverApp.Tests
             dialog.FindByName<Entry>("HouseNumberInput").Text = number;
             dialog.FindByName<Entry>("CityInput").Text = city;
             dialog.Descendants<Xamarin.Forms.Button>().Single(x => x.Command == dialog.ViewModel.SaveAddressLocationDetails).Tap();
-            await Ui.Eventually(() => Task.FromResult(!(AppHost.ShownPage is LocationEditDialogPage)));
+            await Ui.Eventually(() => Task.FromResult(!(AppHost.ShownPage is LocationEditDialogPage) && location.ViewModel.Location != null));
         }
 
         public static async Task<NightPlanningAssignDialogPage> OpenAssign(NightPlanningPage page, string orderId)
         {
-            var card = Card(page, orderId);
+            var card = await CardOf(page, orderId);
             card.Descendants<Button>().Single(x => x.Command == Item(card).OpenAssignModal && x.IsVisible).Tap();
             var dialog = await AppHost.WaitFor<NightPlanningAssignDialogPage>();
             await Ui.Eventually(() => Task.FromResult(!dialog.ViewModel.IsLoading));
             return dialog;
+        }
+
+        // A pull to refresh, whether or not the last one is still shown.
+        public static void Pull(Page page)
+        {
+            var refresh = page.Descendants<RefreshView>().Single();
+            refresh.IsRefreshing = false;
+            refresh.IsRefreshing = true;
+        }
+
+        public static async Task<T> Eventually<T>(System.Func<T> find)
+            where T : class
+        {
+            T found = null;
+            await Ui.Eventually(() => Task.FromResult((found = find()) != null));
+            return found;
         }
 
         public static object OrderType(NightPlanningCreateOrderDialogPage dialog, DriverApp.Domain.OrderType type)
