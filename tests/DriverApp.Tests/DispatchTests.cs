@@ -112,17 +112,18 @@ namespace DriverApp.Tests
         {
             await using var app = await AppHost.Start();
             var page = await DispatchUi.LogInToNightPlanning();
+            var shown = DispatchUi.Dialogs.Count;
             var card = await DispatchUi.CardOf(page, "0d000000-0000-4000-8000-000000000012");
             DispatchUi.Button(card, DispatchUi.Item(card).AcceptOrder).Tap();
-            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Any(x => x.Kind == DialogKind.Toast && x.Message == AppResource.night_planning_acceptation_failed)));
+            await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Kind == DialogKind.Toast && x.Message == AppResource.night_planning_acceptation_failed)));
             Assert.Null((string)(await app.BackendState())["nightPlanningOrders"][1]["jobId"]);
 
             await app.Backend.StopAsync();
-            var shown = UserDialogs.Shown.Count;
+            shown = DispatchUi.Dialogs.Count;
             DispatchUi.Pull(page);
-            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Skip(shown).Any(x => x.Message == AppResource.night_planning_reload_failed)));
+            await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.night_planning_reload_failed)));
             await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
-            Assert.Contains(UserDialogs.Shown.Skip(shown), x => x.Message == AppResource.night_planning_loading_salvors_and_towing_vehicles_failed);
+            Assert.Contains(DispatchUi.Dialogs.Skip(shown), x => x.Message == AppResource.night_planning_loading_salvors_and_towing_vehicles_failed);
         }
 
         [Fact]
@@ -147,8 +148,9 @@ namespace DriverApp.Tests
             Assert.False(destination.IsVisible);
 
             await app.Backend.StopAsync();
+            var shown = DispatchUi.Dialogs.Count;
             save.Tap();
-            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Any(x => x.Message == AppResource.night_planning_create_order_failed)));
+            await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.night_planning_create_order_failed)));
             Assert.Same(dialog, AppHost.ShownPage);
         }
 
@@ -174,8 +176,9 @@ namespace DriverApp.Tests
             Assert.IsType<DateCompletedAssignmentCard>(Completed(page)[2].BindingContext);
 
             await app.Backend.StopAsync();
+            var shown = DispatchUi.Dialogs.Count;
             DispatchUi.Pull(page);
-            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.LastOrDefault()?.Message == AppResource.no_connection_alert));
+            await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.no_connection_alert)));
         }
 
         private static System.Collections.Generic.IReadOnlyList<View> Completed(CompletedAssignmentsPage page)

@@ -78,6 +78,18 @@ namespace DriverApp.Tests
             return found;
         }
 
+        // The dialogs shown so far (the app records them from its own threads).
+        public static IReadOnlyList<Acr.UserDialogs.ShownDialog> Dialogs
+        {
+            get
+            {
+                lock (Acr.UserDialogs.UserDialogs.Shown)
+                {
+                    return Acr.UserDialogs.UserDialogs.Shown.ToList();
+                }
+            }
+        }
+
         public static object OrderType(NightPlanningCreateOrderDialogPage dialog, DriverApp.Domain.OrderType type)
             => dialog.ViewModel.OrderTypeOptions.Single(x => (DriverApp.Domain.OrderType)x.Value == type);
 

@@ -109,27 +109,38 @@ namespace DriverApp.Tests
         }
 
         [Fact]
-        public async Task AGeofenceOpensItsActivityAndEndsWhenTheActivityLeavesThePlanning()
+        public async Task WithoutLocationPermissionTheGeofenceIsShownOpensItsActivityAndEndsWhenTheActivityLeavesThePlanning()
         {
             await using var app = await AppHost.Start();
-            var detail = await EnRoute(Load);
-            var geofence = await DispatchUi.Eventually(() => GeofenceNotification(Load));
-            detail.SendBackButtonPressed();
-            var planning = await AppHost.WaitFor<PlanningPage>();
+            var shown = DispatchUi.Dialogs.Count;
+            Preferences.Set("has_seen_background_location_permission_dialog", false);
+            Permissions.Statuses[typeof(Permissions.LocationAlways)] = PermissionStatus.Denied;
+            Permissions.Statuses[typeof(Permissions.LocationWhenInUse)] = PermissionStatus.Denied;
+            try
+            {
+                var detail = await EnRoute(Load);
+                var geofence = await DispatchUi.Eventually(() => GeofenceNotification(Load));
+                Assert.Single(DispatchUi.Dialogs.Skip(shown), x => x.Message == AppResource.permission_dialog_background_location);
+                Assert.False(CrossGeolocator.Current.IsListening);
 
-            geofence.Notification.ContentIntent.Send();
-            app.Activity.PerformNewIntent(Context.StartedActivities.Last());
-            detail = await AppHost.WaitFor<PlanningDetailPage>();
-            Assert.Equal(Load, detail.ViewModel.Parameter.ActivityId);
-            detail.SendBackButtonPressed();
-            await AppHost.WaitFor<PlanningPage>();
+                detail.SendBackButtonPressed();
+                await AppHost.WaitFor<PlanningPage>();
+                geofence.Notification.ContentIntent.Send();
+                app.Activity.PerformNewIntent(Context.StartedActivities.Last());
+                detail = await AppHost.WaitFor<PlanningDetailPage>();
+                Assert.Equal(Load, detail.ViewModel.Parameter.ActivityId);
+                detail.SendBackButtonPressed();
+                await AppHost.WaitFor<PlanningPage>();
 
-            Assert.True(await app.Get<IDriverService>().SendOrderIsEmptyRide(new Guid("0d000000-0000-4000-8000-000000000001"), Load, "Auto was al weg", null));
-            app.Get<INotificationNotifier>().OnNotificationReceived(new RefreshPlanningNotificationData());
-            await Ui.Eventually(() => Task.FromResult(GeofenceNotification(Load) == null && GeofenceService == null));
-            Assert.False(CrossGeolocator.Current.IsListening);
-            CrossGeolocator.Current.Report(new Position(52.0907, 5.1214));
-            Assert.DoesNotContain((await app.BackendState())["messages"], x => (string)x["report"] == "arrived");
+                Assert.True(await app.Get<IDriverService>().SendOrderIsEmptyRide(new Guid("0d000000-0000-4000-8000-000000000001"), Load, "Auto was al weg", null));
+                app.Get<INotificationNotifier>().OnNotificationReceived(new RefreshPlanningNotificationData());
+                await Ui.Eventually(() => Task.FromResult(GeofenceNotification(Load) == null && GeofenceService == null));
+                Assert.DoesNotContain((await app.BackendState())["messages"], x => (string)x["report"] == "arrived");
+            }
+            finally
+            {
+                Permissions.Statuses.Clear();
+            }
         }
 
         [Fact]
@@ -155,14 +166,14 @@ namespace DriverApp.Tests
                 Assert.Contains(zip.Entries, x => x.Name.StartsWith("ao"));
             }
 
-            var toasts = UserDialogs.Shown.Count(x => x.Message == AppResource.settings_push_notification_sent);
+            var toasts = DispatchUi.Dialogs.Count(x => x.Message == AppResource.settings_push_notification_sent);
             page.Descendants<Button>().Single(x => x.Command == page.ViewModel.SendTestPushNotificationPriority).Tap();
             page.Descendants<Button>().Single(x => x.Command == page.ViewModel.SendTestPushNotificationDefault).Tap();
             await Ui.Eventually(async () => (await app.BackendState())["pushTests"].Count() == 2);
             var tests = (await app.BackendState())["pushTests"].ToList();
             Assert.Equal(new[] { true, false }, tests.Select(x => (bool)x["isPriority"]).OrderByDescending(x => x));
             Assert.All(tests, x => Assert.Contains(FirebaseMessaging.Instance.Token, x["deviceTokens"].Select(t => (string)t)));
-            await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Count(x => x.Kind == DialogKind.Toast && x.Message == AppResource.settings_push_notification_sent) == toasts + 2));
+            await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Count(x => x.Kind == DialogKind.Toast && x.Message == AppResource.settings_push_notification_sent) == toasts + 2));
         }
 
         private static async Task<SettingsPage> OpenSettings()
@@ -183,10 +194,11 @@ namespace DriverApp.Tests
                 await Ui.LogInToPlanning();
                 var page = await OpenSettings();
                 var shared = Share.Requests.Count;
+                var shown = DispatchUi.Dialogs.Count;
 
                 page.Descendants<StackLayout>().Single(x => TouchEffect.GetCommand(x) == page.ViewModel.ShareLogfile).Tap();
 
-                await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.LastOrDefault()?.Message == AppResource.settings_logfile_not_found));
+                await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.settings_logfile_not_found)));
                 Assert.Equal(shared, Share.Requests.Count);
             }
             finally
@@ -211,7 +223,8 @@ namespace DriverApp.Tests
             }
 
             var planning = await Ui.LogInToPlanning();
-            Ui.Open(Ui.Card(planning, a => a.ActivityId == activityId));
+            Ui.Open(await DispatchUi.Eventually(() => Ui.Cards(planning).FirstOrDefault(x => x.Descendants<VisualElement>().Any(e =>
+                (TouchEffect.GetCommandParameter(e) as PlanningActivityCardListItem)?.DriverActivity.ActivityId == activityId))));
             var detail = await AppHost.WaitFor<PlanningDetailPage>();
             await Ui.Eventually(() => Task.FromResult(detail.ViewModel.Details != null && detail.ViewModel.CurrentStatus == ActivityStatus.Assigned));
             await detail.ViewModel.StatusChange.Execute();
