@@ -55,8 +55,8 @@ namespace DriverApp.Tests
             var dialog = await DispatchUi.OpenCreateOrder(page);
             var vm = dialog.ViewModel;
 
-            dialog.FindByName<Picker>("CustomerSelection").SelectedIndex = 0;
-            dialog.FindByName<Picker>("OrderTypeSelection").SelectedItem = DispatchUi.OrderType(dialog, DriverApp.Domain.OrderType.Transportation);
+            DispatchUi.Choose(dialog.FindByName<Picker>("CustomerSelection"), "Autolease Nederland");
+            DispatchUi.Choose(dialog.FindByName<Picker>("OrderTypeSelection"), "Transportation");
             dialog.Descendants<Editor>().Single().Text = "Sleutel ligt bij de buren";
             dialog.Descendants<Entry>().Last().Text = "AB-123-C";
             await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
@@ -94,7 +94,7 @@ namespace DriverApp.Tests
             dialog = await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000015");
             var salvors = dialog.FindByName<Picker>("SalvorSelection");
             Assert.Equal(new[] { "Jan de Vries (0)", "Karin Smit (0)", "Piet Bakker (1)" }, salvors.Items);
-            salvors.SelectedIndex = 1;
+            DispatchUi.Choose(salvors, "Karin Smit (0)");
             Assert.Equal("T15 - 56-GHI-7", dialog.FindByName<Picker>("TowingVehicleSelection").SelectedItem.ToString());
             dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Assign).Tap();
 
@@ -140,10 +140,10 @@ namespace DriverApp.Tests
             Assert.False(save.IsEnabled);
             dialog.FindByName<Picker>("CustomerSelection").SelectedIndex = 0;
             Assert.False(save.IsEnabled);
-            type.SelectedItem = DispatchUi.OrderType(dialog, DriverApp.Domain.OrderType.RecoveryAndTransportation);
+            DispatchUi.Choose(type, "Recovery and transportation");
             Assert.False(save.IsEnabled);
             Assert.True(destination.IsVisible);
-            type.SelectedItem = DispatchUi.OrderType(dialog, DriverApp.Domain.OrderType.Assistance);
+            DispatchUi.Choose(type, "Assistance");
             Assert.True(save.IsEnabled);
             Assert.False(destination.IsVisible);
 

@@ -90,8 +90,11 @@ namespace DriverApp.Tests
             }
         }
 
-        public static object OrderType(NightPlanningCreateOrderDialogPage dialog, DriverApp.Domain.OrderType type)
-            => dialog.ViewModel.OrderTypeOptions.Single(x => (DriverApp.Domain.OrderType)x.Value == type);
+        public static void Choose(Picker picker, string shown)
+        {
+            Xunit.Assert.Contains(shown, picker.Items);
+            picker.SelectedIndex = picker.Items.IndexOf(shown);
+        }
 
         public static Button Button(View card, object command)
             => card.Descendants<Button>().Single(x => x.Command == command && x.IsVisible);
