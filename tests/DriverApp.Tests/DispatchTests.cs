@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using DriverApp.Models.CompletedAssignments;
+using DriverApp.Models.PlanningPage;
 using DriverApp.Resources.Localization;
 using DriverApp.Services;
 using DriverApp.ViewModels.NightPlanning;
 using DriverApp.Views;
-using Newtonsoft.Json.Linq;
+using DriverApp.Views.ContentViews;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -32,14 +34,12 @@ namespace DriverApp.Tests
             await Ui.Eventually(async () => (string)(await app.BackendState())["nightPlanningOrders"][0]["jobId"] != null);
 
             var dialog = await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
-            var salvor = dialog.FindByName<Picker>("SalvorSelection");
-            salvor.SelectedIndex = 0;
-            var vehicle = dialog.FindByName<Picker>("TowingVehicleSelection");
-            Assert.NotNull(vehicle.SelectedItem);
+            DispatchUi.Choose(dialog.FindByName<Picker>("SalvorSelection"), "Jan de Vries (0)");
+            Assert.Equal("T07 - 12-ABC-3", dialog.FindByName<Picker>("TowingVehicleSelection").SelectedItem.ToString());
             dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Assign).Tap();
             page = await AppHost.WaitFor<NightPlanningPage>();
-            var state = await app.BackendState();
-            Assert.Contains(state["assignedJobs"], x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000014");
+            var job = (await app.BackendState())["assignedJobs"].Single(x => (string)x["jobId"] == "0b000000-0000-4000-8000-000000000014");
+            Assert.Equal("Jan de Vries", (string)job["assignedDriverName"]);
 
             UserDialogs.ActionSheetChoices.Enqueue(AppResource.night_planning_open_order_in_portal);
             card = await DispatchUi.CardOf(page, "0d000000-0000-4000-8000-000000000015");
@@ -59,10 +59,10 @@ namespace DriverApp.Tests
             DispatchUi.Choose(dialog.FindByName<Picker>("OrderTypeSelection"), "Transportation");
             dialog.Descendants<Editor>().Single().Text = "Sleutel ligt bij de buren";
             dialog.Descendants<Entry>().Last().Text = "AB-123-C";
-            await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
+            await DispatchUi.EnterAddress(dialog.FindByName<LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
             var save = dialog.Descendants<Button>().Single(x => x.Command == vm.Submit);
             Assert.False(save.IsEnabled);
-            await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("DestinationView"), "Damrak", "1", "Amsterdam");
+            await DispatchUi.EnterAddress(dialog.FindByName<LocationView>("DestinationView"), "Damrak", "1", "Amsterdam");
             await Ui.Eventually(() => Task.FromResult(save.IsEnabled));
             save.Tap();
 
@@ -134,11 +134,11 @@ namespace DriverApp.Tests
             var dialog = await DispatchUi.OpenCreateOrder(page);
             var save = dialog.Descendants<Button>().Single(x => x.Command == dialog.ViewModel.Submit);
             var type = dialog.FindByName<Picker>("OrderTypeSelection");
-            var destination = dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("DestinationView");
+            var destination = dialog.FindByName<LocationView>("DestinationView");
 
-            await DispatchUi.EnterAddress(dialog.FindByName<DriverApp.Views.ContentViews.LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
+            await DispatchUi.EnterAddress(dialog.FindByName<LocationView>("IncidentLocationView"), "Croeselaan", "15", "Utrecht");
             Assert.False(save.IsEnabled);
-            dialog.FindByName<Picker>("CustomerSelection").SelectedIndex = 0;
+            DispatchUi.Choose(dialog.FindByName<Picker>("CustomerSelection"), "Gemeente Utrecht");
             Assert.False(save.IsEnabled);
             DispatchUi.Choose(type, "Recovery and transportation");
             Assert.False(save.IsEnabled);
@@ -159,7 +159,7 @@ namespace DriverApp.Tests
         {
             await using var app = await AppHost.Start();
             var planning = await Ui.LogInToPlanning();
-            var activity = ((DriverApp.Models.PlanningPage.PlanningActivityCardListItem)Ui.Cards(planning).First().BindingContext).DriverActivity;
+            var activity = ((PlanningActivityCardListItem)Ui.Cards(planning).First().BindingContext).DriverActivity;
             Ui.MenuRow(Ui.Flyout.ViewModel.OpenCompletedAssignments).Tap();
             var page = await AppHost.WaitFor<CompletedAssignmentsPage>();
             await Ui.Eventually(() => Task.FromResult(!page.ViewModel.IsLoading && Completed(page).Count == 3));
@@ -181,7 +181,7 @@ namespace DriverApp.Tests
             await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.no_connection_alert)));
         }
 
-        private static System.Collections.Generic.IReadOnlyList<View> Completed(CompletedAssignmentsPage page)
+        private static IReadOnlyList<View> Completed(CompletedAssignmentsPage page)
             => page.FindByName<CollectionView>("CollectionView").RealizedItems.Where(x => x.BindingContext is CompletedAssignmentCard).ToList();
     }
 }

@@ -56,7 +56,7 @@ namespace DriverApp.Tests
         public static async Task<NightPlanningAssignDialogPage> OpenAssign(NightPlanningPage page, string orderId)
         {
             var card = await CardOf(page, orderId);
-            card.Descendants<Button>().Single(x => x.Command == Item(card).OpenAssignModal && x.IsVisible).Tap();
+            Button(card, Item(card).OpenAssignModal).Tap();
             var dialog = await AppHost.WaitFor<NightPlanningAssignDialogPage>();
             await Ui.Eventually(() => Task.FromResult(!dialog.ViewModel.IsLoading));
             return dialog;

@@ -2,24 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Android.App;
 using Android.Content;
+using Android.Service.Notification;
 using DriverApp.Domain;
 using DriverApp.Droid.Helpers;
 using DriverApp.Droid.Services;
 using DriverApp.Models.Notification;
 using DriverApp.Models.PlanningPage;
+using DriverApp.Resources.Localization;
 using DriverApp.Services;
 using DriverApp.Services.Interfaces;
-using Android.Service.Notification;
-using Plugin.Geolocator;
-using Plugin.Geolocator.Abstractions;
-using System.Reactive.Linq;
-using DriverApp.Resources.Localization;
 using DriverApp.Views;
 using Firebase.Messaging;
+using Plugin.Geolocator;
+using Plugin.Geolocator.Abstractions;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -61,10 +61,9 @@ namespace DriverApp.Tests
             await using var app = await AppHost.Start();
             var planning = await Ui.LogInToPlanning("karin", "Karin123!");
             var activity = Activity(Ui.Cards(planning).Single());
-            var im = new Guid("aaaaaaaa-0000-4000-8000-000000000005");
 
-            Tap(app, Receive(("notification.type", "ImJobAssigned"), ("activity.id", im.ToString()), ("location.info", "A2 Li 52,0")));
-            Assert.Equal(im, (await AppHost.WaitFor<PlanningIMDetailPage>()).ViewModel.Parameter.ActivityId);
+            Tap(app, Receive(("notification.type", "ImJobAssigned"), ("activity.id", Im.ToString()), ("location.info", "A2 Li 52,0")));
+            Assert.Equal(Im, (await AppHost.WaitFor<PlanningIMDetailPage>()).ViewModel.Parameter.ActivityId);
             Tap(app, Receive(("notification.type", "NightModeNewOrder"), ("order.id", Guid.NewGuid().ToString())));
             await AppHost.WaitFor<NightPlanningPage>();
             Tap(app, Receive(("notification.type", "JobUnassigned"), ("job.id", Guid.NewGuid().ToString()), ("job.type", "Salvage")));
@@ -91,7 +90,7 @@ namespace DriverApp.Tests
         public async Task AfterEnRouteAFixWithinTheActivityLocationReportsArrivedAndEndsTheForegroundService()
         {
             await using var app = await AppHost.Start();
-            var detail = await EnRoute(Load);
+            await EnRoute(Load);
             var geofence = await DispatchUi.Eventually(() => GeofenceNotification(Load));
             Assert.Equal(AppResource.notification_enroute, geofence.Notification.ContentTitle);
             Assert.Contains("Volkswagen Golf", geofence.Notification.ContentText);
@@ -109,7 +108,7 @@ namespace DriverApp.Tests
         }
 
         [Fact]
-        public async Task WithoutLocationPermissionTheGeofenceIsShownOpensItsActivityAndEndsWhenTheActivityLeavesThePlanning()
+        public async Task WithoutLocationPermissionAnImGeofenceIsShownOpensItsActivityAndEndsWhenTheActivityLeavesThePlanning()
         {
             await using var app = await AppHost.Start();
             var shown = DispatchUi.Dialogs.Count;
@@ -118,8 +117,9 @@ namespace DriverApp.Tests
             Permissions.Statuses[typeof(Permissions.LocationWhenInUse)] = PermissionStatus.Denied;
             try
             {
-                var detail = await EnRoute(Load);
-                var geofence = await DispatchUi.Eventually(() => GeofenceNotification(Load));
+                var detail = await EnRoute(Im);
+                var geofence = await DispatchUi.Eventually(() => GeofenceNotification(Im));
+                Assert.Contains("VX-321-B", geofence.Notification.ContentText);
                 Assert.Single(DispatchUi.Dialogs.Skip(shown), x => x.Message == AppResource.permission_dialog_background_location);
                 Assert.False(CrossGeolocator.Current.IsListening);
 
@@ -127,14 +127,14 @@ namespace DriverApp.Tests
                 await AppHost.WaitFor<PlanningPage>();
                 geofence.Notification.ContentIntent.Send();
                 app.Activity.PerformNewIntent(Context.StartedActivities.Last());
-                detail = await AppHost.WaitFor<PlanningDetailPage>();
-                Assert.Equal(Load, detail.ViewModel.Parameter.ActivityId);
-                detail.SendBackButtonPressed();
+                var im = await AppHost.WaitFor<PlanningIMDetailPage>();
+                Assert.Equal(Im, im.ViewModel.Parameter.ActivityId);
+                im.SendBackButtonPressed();
                 await AppHost.WaitFor<PlanningPage>();
 
-                Assert.True(await app.Get<IDriverService>().SendOrderIsEmptyRide(new Guid("0d000000-0000-4000-8000-000000000001"), Load, "Auto was al weg", null));
+                Assert.True(await app.Get<IDriverService>().SendImOrderIsEmptyRide(new Guid("1e000000-0000-4000-8000-000000000001"), Im, "Voertuig al weg", null));
                 app.Get<INotificationNotifier>().OnNotificationReceived(new RefreshPlanningNotificationData());
-                await Ui.Eventually(() => Task.FromResult(GeofenceNotification(Load) == null && GeofenceService == null));
+                await Ui.Eventually(() => Task.FromResult(GeofenceNotification(Im) == null && GeofenceService == null));
                 Assert.DoesNotContain((await app.BackendState())["messages"], x => (string)x["report"] == "arrived");
             }
             finally
@@ -176,12 +176,6 @@ namespace DriverApp.Tests
             await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Count(x => x.Kind == DialogKind.Toast && x.Message == AppResource.settings_push_notification_sent) == toasts + 2));
         }
 
-        private static async Task<SettingsPage> OpenSettings()
-        {
-            Ui.MenuRow(Ui.Flyout.ViewModel.OpenSettings).Tap();
-            return await AppHost.WaitFor<SettingsPage>();
-        }
-
         [Fact]
         public async Task SharingTheLogWithoutLogFilesGivesAnAlert()
         {
@@ -209,13 +203,15 @@ namespace DriverApp.Tests
 
         private static readonly Guid Load = new Guid("aaaaaaaa-0000-4000-8000-000000000001");
 
+        private static readonly Guid Im = new Guid("aaaaaaaa-0000-4000-8000-000000000005");
+
         private static GeofenceForegroundService GeofenceService => Service.Running.OfType<GeofenceForegroundService>().SingleOrDefault();
 
         private static StatusBarNotification GeofenceNotification(Guid activityId)
             => Manager.GetActiveNotifications().SingleOrDefault(x => x.Tag == "nl.zalrizo.driverapp.geofence/" + activityId);
 
-        // Jan opens the activity and reports "en route" (the status button's command), on a GPS that starts idle.
-        private static async Task<PlanningDetailPage> EnRoute(Guid activityId)
+        // Jan opens the activity (or IM activity) and reports "en route" through the status button's command, on a GPS that starts idle.
+        private static async Task<Page> EnRoute(Guid activityId)
         {
             if (CrossGeolocator.Current.IsListening)
             {
@@ -225,11 +221,28 @@ namespace DriverApp.Tests
             var planning = await Ui.LogInToPlanning();
             Ui.Open(await DispatchUi.Eventually(() => Ui.Cards(planning).FirstOrDefault(x => x.Descendants<VisualElement>().Any(e =>
                 (TouchEffect.GetCommandParameter(e) as PlanningActivityCardListItem)?.DriverActivity.ActivityId == activityId))));
-            var detail = await AppHost.WaitFor<PlanningDetailPage>();
-            await Ui.Eventually(() => Task.FromResult(detail.ViewModel.Details != null && detail.ViewModel.CurrentStatus == ActivityStatus.Assigned));
-            await detail.ViewModel.StatusChange.Execute();
-            Assert.Equal(ActivityStatus.Enroute, detail.ViewModel.CurrentStatus);
-            return detail;
+            var page = await AppHost.WaitFor<Page>(x => x is PlanningDetailPage || x is PlanningIMDetailPage);
+            if (page is PlanningDetailPage detail)
+            {
+                await Ui.Eventually(() => Task.FromResult(detail.ViewModel.Details != null && detail.ViewModel.CurrentStatus == ActivityStatus.Assigned));
+                await detail.ViewModel.StatusChange.Execute();
+                Assert.Equal(ActivityStatus.Enroute, detail.ViewModel.CurrentStatus);
+            }
+            else
+            {
+                var im = (PlanningIMDetailPage)page;
+                await Ui.Eventually(() => Task.FromResult(im.ViewModel.Details != null && im.ViewModel.CurrentStatus == ActivityStatus.Assigned));
+                await im.ViewModel.StatusChange.Execute();
+                Assert.Equal(ActivityStatus.Enroute, im.ViewModel.CurrentStatus);
+            }
+
+            return page;
+        }
+
+        private static async Task<SettingsPage> OpenSettings()
+        {
+            Ui.MenuRow(Ui.Flyout.ViewModel.OpenSettings).Tap();
+            return await AppHost.WaitFor<SettingsPage>();
         }
 
         private static IEnumerable<string> DeviceTokens(Newtonsoft.Json.Linq.JObject state)
