@@ -51,8 +51,20 @@ namespace DriverApp.Tests
         public static Task Loaded(DriverApp.Views.PlanningPage planning)
             => Eventually(() => Task.FromResult(!planning.ViewModel.IsLoading && Cards(planning).Any()));
 
-        public static IEnumerable<View> Cards(DriverApp.Views.PlanningPage planning)
-            => planning.Descendants<CollectionView>().Single().RealizedItems.Where(x => x.BindingContext is DriverApp.Models.PlanningPage.PlanningActivityCardListItem);
+        public static IReadOnlyList<View> Cards(DriverApp.Views.PlanningPage planning)
+        {
+            while (true)
+            {
+                try
+                {
+                    return planning.Descendants<CollectionView>().Single().RealizedItems.Where(x => x.BindingContext is DriverApp.Models.PlanningPage.PlanningActivityCardListItem).ToList();
+                }
+                catch (InvalidOperationException)
+                {
+                    // the app is still filling the list on another thread
+                }
+            }
+        }
 
         public static void Open(View card)
             => card.Descendants<VisualElement>().First(x => Xamarin.CommunityToolkit.Effects.TouchEffect.GetCommand(x) != null).Tap();
