@@ -130,7 +130,8 @@ namespace DriverApp.Tests
                 var im = await AppHost.WaitFor<PlanningIMDetailPage>();
                 Assert.Equal(Im, im.ViewModel.Parameter.ActivityId);
                 im.SendBackButtonPressed();
-                await AppHost.WaitFor<PlanningPage>();
+                var planning = await AppHost.WaitFor<PlanningPage>();
+                await Ui.Eventually(() => Task.FromResult(!planning.ViewModel.IsLoading));
 
                 Assert.True(await app.Get<IDriverService>().SendImOrderIsEmptyRide(new Guid("1e000000-0000-4000-8000-000000000001"), Im, "Voertuig al weg", null));
                 app.Get<INotificationNotifier>().OnNotificationReceived(new RefreshPlanningNotificationData());
