@@ -1,4 +1,5 @@
-// Stand-in for SkiaSharp.Views.Forms' SKCanvasView: InvalidateSurface paints on an offscreen raster surface of the view's size; SendTouch delivers a touch as the platform would.
+// Stand-in for SkiaSharp.Views.Forms' SKCanvasView: InvalidateSurface marks the view for a repaint, which is drawn on an offscreen raster surface of the view's size
+// by the thread that asks for it, as a device draws its next frame on the UI thread; SendTouch draws a pending frame, then delivers a touch as the platform would.
 using System;
 using Xamarin.Forms;
 
@@ -20,6 +21,9 @@ namespace SkiaSharp.Views.Forms
         public static readonly BindableProperty EnableTouchEventsProperty = BindableProperty.Create(nameof(EnableTouchEvents), typeof(bool), typeof(SKCanvasView), false);
 
         public static SKSizeI DefaultSize { get; set; } = new SKSizeI(400, 400);
+
+        private readonly object _frame = new object();
+        private bool _invalidated = true;
 
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
@@ -60,19 +64,39 @@ namespace SkiaSharp.Views.Forms
         public void InvalidateSurface()
         {
             SurfaceInvalidated?.Invoke(this, EventArgs.Empty);
-            var size = CanvasSize;
-            var info = new SKImageInfo((int)size.Width, (int)size.Height, SKImageInfo.PlatformColorType, SKAlphaType.Premul);
-            using (var surface = SKSurface.Create(info))
+            _invalidated = true;
+        }
+
+        // Draws the frame when the surface was invalidated since the last one.
+        public void Draw()
+        {
+            lock (_frame)
             {
-                ((ISKCanvasViewController)this).OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
+                if (!_invalidated)
+                {
+                    return;
+                }
+
+                _invalidated = false;
+                var size = CanvasSize;
+                var info = new SKImageInfo((int)size.Width, (int)size.Height, SKImageInfo.PlatformColorType, SKAlphaType.Premul);
+                using (var surface = SKSurface.Create(info))
+                {
+                    ((ISKCanvasViewController)this).OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
+                }
             }
         }
 
         public bool SendTouch(SKTouchAction actionType, SKPoint location, long id = 0)
         {
+            Draw();
             var args = new SKTouchEventArgs(id, actionType, SKMouseButton.Left, SKTouchDeviceType.Touch, location,
                 actionType == SKTouchAction.Pressed || actionType == SKTouchAction.Moved);
-            ((ISKCanvasViewController)this).OnTouch(args);
+            lock (_frame)
+            {
+                ((ISKCanvasViewController)this).OnTouch(args);
+            }
+
             return args.Handled;
         }
 

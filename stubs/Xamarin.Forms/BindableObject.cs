@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms' BindableObject and BindableProperty: property store with defaults, callbacks, bindings and change notifications.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -178,7 +179,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty BindingContextProperty = BindableProperty.Create(nameof(BindingContext), typeof(object),
             typeof(BindableObject), null, propertyChanged: (b, o, n) => b.BindingContextPropertyChanged());
 
-        private readonly Dictionary<BindableProperty, Slot> _slots = new Dictionary<BindableProperty, Slot>();
+        // Safe for concurrent use: the app sets values from background threads while bindings read them.
+        private readonly ConcurrentDictionary<BindableProperty, Slot> _slots = new ConcurrentDictionary<BindableProperty, Slot>();
         private bool _bindingContextInherited;
         private object _inheritedContext;
 
@@ -356,6 +358,12 @@ namespace Xamarin.Forms
             SetValueCore(property, value, SetFlags.Binding);
         }
 
+        // A value the platform sets (a pull, a typed text) keeps the property's bindings.
+        internal void SetValueFromPlatform(BindableProperty property, object value)
+        {
+            SetValueCore(property, value, SetFlags.Platform);
+        }
+
         internal void SetValueFromDynamicResource(BindableProperty property, object value)
         {
             SetValueCore(property, value, SetFlags.Dynamic);
@@ -456,13 +464,7 @@ namespace Xamarin.Forms
 
         private Slot GetSlot(BindableProperty property)
         {
-            if (!_slots.TryGetValue(property, out var slot))
-            {
-                slot = new Slot { Value = property.GetDefaultValue(this) };
-                _slots[property] = slot;
-            }
-
-            return slot;
+            return _slots.TryGetValue(property, out var slot) ? slot : _slots.GetOrAdd(property, p => new Slot { Value = p.GetDefaultValue(this) });
         }
 
         private void ClearValueCore(BindableProperty property)
@@ -578,21 +580,23 @@ namespace Xamarin.Forms
             slot.IsSet = flags != SetFlags.Inherited;
             slot.FromStyle = flags == SetFlags.Style;
 
-            if (!same)
-            {
-                property.PropertyChanged?.Invoke(this, original, value);
-                OnPropertyChanged(property.PropertyName);
-            }
-
+            // As in Xamarin.Forms: a two-way binding hands the value to its source before the change is announced.
             if (flags != SetFlags.Binding && slot.Binding != null)
             {
                 slot.Binding.OnTargetValueChanged(this, property, value);
+            }
+
+            if (!same)
+            {
+                OnPropertyChanged(property.PropertyName);
+                property.PropertyChanged?.Invoke(this, original, value);
             }
         }
 
         private enum SetFlags
         {
             Local,
+            Platform,
             Style,
             Binding,
             Dynamic,

@@ -166,7 +166,7 @@ namespace Xamarin.Forms
 
         public void SetValueFromRenderer(BindableProperty property, object value)
         {
-            SetValue(property, value);
+            SetValueFromPlatform(property, value);
         }
 
         public void SetDynamicResource(BindableProperty property, string key)

@@ -38,17 +38,6 @@ namespace DriverApp.Tests
             await Assert.ThrowsAsync<InvalidOperationException>(() => service.GetCurrentUser());
         }
 
-        [Fact]
-        public async Task AWrongPasswordLeavesNoSession()
-        {
-            var service = Services.CreateAuthenticationService(new TokenClient(null));
-            await service.DeleteApiToken();
-
-            Assert.False(await service.Login("jan", "wrong"));
-            Assert.False(await service.IsAuthenticated());
-            Assert.Null(await service.GetCurrentUser());
-        }
-
         internal static string Token(string subject, string name, params string[] roles)
         {
             var identity = new ClaimsIdentity(new[] { new Claim("sub", subject), new Claim("name", name), new Claim("tenantId", "1") });

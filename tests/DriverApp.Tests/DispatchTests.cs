@@ -120,7 +120,7 @@ namespace DriverApp.Tests
 
             await app.Backend.StopAsync();
             shown = DispatchUi.Dialogs.Count;
-            DispatchUi.Pull(page);
+            Ui.Pull(page);
             await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.night_planning_reload_failed)));
             await DispatchUi.OpenAssign(page, "0d000000-0000-4000-8000-000000000014");
             Assert.Contains(DispatchUi.Dialogs.Skip(shown), x => x.Message == AppResource.night_planning_loading_salvors_and_towing_vehicles_failed);
@@ -170,14 +170,14 @@ namespace DriverApp.Tests
             Assert.Equal(new[] { true, false }, cards.Skip(1).Select(x => x.Descendants<Label>().Single(l => l.Text == AppResource.completed_assignments_emptyride).IsVisible));
 
             Assert.True(await app.Get<IDriverService>().SendOrderIsEmptyRide(activity.OrderId, activity.ActivityId, "Klant was al weg", null));
-            DispatchUi.Pull(page);
-            await Ui.Eventually(() => Task.FromResult(!page.ViewModel.IsLoading && Completed(page).Count == 5));
+            var refresh = Ui.Pull(page);
+            await Ui.Eventually(() => Task.FromResult(!page.ViewModel.IsLoading && !refresh.IsRefreshing && Completed(page).Count == 5));
             Assert.Equal(DateTime.Today, Assert.IsType<DateCompletedAssignmentCard>(Completed(page)[0].BindingContext).Date.Date);
             Assert.IsType<DateCompletedAssignmentCard>(Completed(page)[2].BindingContext);
 
             await app.Backend.StopAsync();
             var shown = DispatchUi.Dialogs.Count;
-            DispatchUi.Pull(page);
+            Ui.Pull(page);
             await Ui.Eventually(() => Task.FromResult(DispatchUi.Dialogs.Skip(shown).Any(x => x.Message == AppResource.no_connection_alert)));
         }
 

@@ -62,14 +62,6 @@ namespace DriverApp.Tests
             return dialog;
         }
 
-        // A pull to refresh, whether or not the last one is still shown.
-        public static void Pull(Page page)
-        {
-            var refresh = page.Descendants<RefreshView>().Single();
-            refresh.IsRefreshing = false;
-            refresh.IsRefreshing = true;
-        }
-
         public static async Task<T> Eventually<T>(System.Func<T> find)
             where T : class
         {

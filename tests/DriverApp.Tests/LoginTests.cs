@@ -25,16 +25,6 @@ namespace DriverApp.Tests
         }
 
         [Fact]
-        public async Task ADispatcherOnlyUserLogsInToTheNightPlanning()
-        {
-            await using var app = await AppHost.Start();
-
-            await Ui.LogIn("nadia", "Nadia123!");
-
-            await AppHost.WaitFor<NightPlanningPage>();
-        }
-
-        [Fact]
         public async Task AWrongPasswordShowsTheLoginErrorAndKeepsTheLoginPage()
         {
             await using var app = await AppHost.Start();

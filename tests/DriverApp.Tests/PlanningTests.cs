@@ -28,9 +28,10 @@ namespace DriverApp.Tests
             Assert.Contains(cards, x => x.DriverActivity.JobType == JobType.ImActivitySync);
 
             var reloaded = Ui.Cards(planning).First();
-            planning.Descendants<RefreshView>().Single().IsRefreshing = true;
+            var refresh = Ui.Pull(planning);
             await Ui.Eventually(() => Task.FromResult(Ui.Cards(planning).FirstOrDefault() != reloaded));
             await Ui.Loaded(planning);
+            await Ui.Eventually(() => Task.FromResult(!refresh.IsRefreshing));
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace DriverApp.Tests
         [Fact]
         public async Task AnExpiredTokenIsRefreshedOnceAndARefusedRefreshEndsTheSession()
         {
-            await using var backend = await BackendServer.StartAsync(0, new BackendOptions { TokenLifetime = 2, RefreshLifetime = 5 });
+            await using var backend = await BackendServer.StartAsync(0, new BackendOptions { TokenLifetime = 4, RefreshLifetime = 9 });
             var provider = Provider(backend);
             var auth = provider.GetRequiredService<IAuthenticationService>();
             var expired = 0;
@@ -61,12 +61,12 @@ namespace DriverApp.Tests
             var first = (await auth.GetAuthToken()).AccessToken;
             var driverService = provider.GetRequiredService<IDriverService>();
 
-            await Task.Delay(2500);
+            await Task.Delay(4500);
             Assert.NotNull(await driverService.GetSchedule(true));
             Assert.NotEqual(first, (await auth.GetAuthToken()).AccessToken);
             Assert.Equal(0, expired);
 
-            await Task.Delay(5500);
+            await Task.Delay(9500);
             await Assert.ThrowsAsync<ApiException>(() => driverService.GetSchedule(true));
             Assert.Equal(1, expired);
         }

@@ -54,7 +54,7 @@ namespace DriverApp.Tests
             var shown = UserDialogs.Shown.Count;
             await Task.Delay(3500);
 
-            planning.Descendants<RefreshView>().Single().IsRefreshing = true;
+            Ui.Pull(planning);
 
             await AppHost.WaitFor<LoginPage>();
             await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Skip(shown).Any(d => d.Message == AppResource.session_expired)));

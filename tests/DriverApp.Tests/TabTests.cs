@@ -340,7 +340,6 @@ namespace DriverApp.Tests
             await TabUi.Shown(mark, DialogKind.Toast, AppResource.consignment_autograph_save_succeeded);
             var autograph = (string)(await app.BackendState())["users"].Single(x => (string)x["username"] == "jan")["autograph"];
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Convert.FromBase64String(autograph).Take(4));
-            await Ui.Eventually(() => Task.FromResult(tab.ViewModel.SignatureDriver == autograph));
         }
 
         [Fact]

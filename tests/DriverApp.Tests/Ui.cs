@@ -30,6 +30,14 @@ namespace DriverApp.Tests
 
         public static void Tap(this Button button) => button.SendClicked();
 
+        // A pull to refresh: the platform sets the indicator, keeping the page's binding of it.
+        public static RefreshView Pull(Element page)
+        {
+            var refresh = page.Descendants<RefreshView>().Single();
+            refresh.SetValueFromRenderer(RefreshView.IsRefreshingProperty, true);
+            return refresh;
+        }
+
         public static void Tap(this VisualElement element) => Assert.True(Xamarin.CommunityToolkit.Effects.TouchEffect.SendTapped(element));
 
         public static async Task LogIn(string user, string password)

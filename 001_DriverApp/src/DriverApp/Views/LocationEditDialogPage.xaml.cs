@@ -28,8 +28,6 @@ namespace DriverApp.Views
             {
                 PostalCodeInput.Events().TextChanged
                     .Where(_ => PostalCodeInput.IsFocused && PostalCodeInput.Text.Replace(" ", "").Length == 6).Do(x => HouseNumberInput.Focus()).Select(_ => Unit.Default)
-                    // TextChanged comes before the binding hands the new text to the view model
-                    .Do(_ => ViewModel.PostalCode = PostalCodeInput.Text)
                     .InvokeCommand(ViewModel.AutoFillByPostalCode).DisposeWith(activation);
 
                 ViewModel.WhenAnyValue(x => x.AutoCompleteMode)
