@@ -6,6 +6,7 @@ namespace Microsoft.AppCenter.Crashes
 {
     public class ErrorReport
     {
+        public Exception Exception { get; }
     }
 
     public class ErrorAttachmentLog

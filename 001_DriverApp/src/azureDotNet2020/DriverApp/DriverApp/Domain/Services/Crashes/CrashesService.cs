@@ -5,6 +5,8 @@ using Xamarin.Forms;
 
 namespace DriverApp.Services.Crashes
 {
+    using Events = Microsoft.AppCenter.Crashes.Events;
+
     public class CrashesService : ICrashesService
     {
         public CrashesService()
