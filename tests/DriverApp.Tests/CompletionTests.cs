@@ -193,6 +193,29 @@ namespace DriverApp.Tests
             Assert.Single(UserDialogs.Shown.Skip(shown), x => x.Kind == DialogKind.Alert && x.Message == AppResource.questions_comments_to_customer_required);
         }
 
+        // J13: after a successful assistance the cause page offers the successful causes, the activity's own cause chosen.
+        [Fact]
+        public async Task ASuccessfulBreakdownAssistanceOffersTheSuccessfulCausesWithTheActivitysCause()
+        {
+            await using var app = await AppHost.Start(Seed(seed => Activity(seed, Breakdown)["checklist"]["checklistItems"][0]["value"] = "true", Breakdown));
+            var detail = await Open<PlanningDetailPage>(Breakdown);
+            Assert.Equal(AppResource.planning_activitytype_breakdownassistance, detail.ViewModel.NavigationBarTitleJobType);
+            var wizard = await Wizard(() => StatusButton(detail).Tap());
+            Choose(wizard, AppResource.questions_breakdownassistance_successful);
+            UserDialogs.ConfirmAnswers.Enqueue(true);
+            await Next(wizard);
+
+            var pickers = Question(wizard).Descendants<Picker>().ToList();
+            Assert.Equal(new[] { "Accu leeg", "Anders", "Lekke band" }, Labels(pickers[0]));
+            Assert.Equal("Accu leeg", ((DriverApp.Models.Wizard.OptionValue)pickers[0].SelectedItem).Label);
+            Pick(pickers[1], "Accu vervangen");
+            await Next(wizard);
+            await Next(wizard);
+
+            await AppHost.WaitFor<PlanningPage>();
+            Assert.Equal(new[] { "ACTIVITY_RESULT=WithinSecurityPerimeter", "CAUSE_TYPE=Accu leeg", "CARRIED_OUT_ACTIVITIES=Accu vervangen", "COMMENTS_TO_CUSTOMER=", "INTERNAL_COMMENTS=" }, await app.Answers(Breakdown));
+        }
+
         // J13: a salvage whose order still has a transport offers only the depot; the cause must be chosen.
         [Fact]
         public async Task TheSalvageWizardOffersOnlyTheDepotBeforeATransportAndRequiresACause()
@@ -236,6 +259,7 @@ namespace DriverApp.Tests
             await Ui.Eventually(() => Task.FromResult(StatusButton(detail).Text == AppResource.activitydetails_statusbutton_arrived.ToUpper()));
             await Run(StatusButton(detail));
             Assert.Equal(new[] { "enroute", "arrived" }, (await app.MessagesFor(Im)).Select(x => (string)x["report"]));
+            await Ui.Eventually(() => Task.FromResult(StatusButton(detail).Text == AppResource.activitydetails_statusbutton_done.ToUpper()));
 
             var wizard = await Wizard(() => StatusButton(detail).Tap());
             Assert.Equal(AppResource.im_report_situation, wizard.Title);

@@ -26,6 +26,7 @@ namespace DriverApp.Tests
             var cards = items.OfType<PlanningActivityCardListItem>().ToList();
             Assert.Equal(cards.Select(x => x.DriverActivity.ActivityId).Distinct().Count(), cards.Count);
             Assert.Contains(cards, x => x.DriverActivity.JobType == JobType.ImActivitySync);
+            Assert.Contains(Ui.Cards(planning).SelectMany(x => x.Descendants<Label>()), x => x.Text == " · " + DriverApp.Resources.Localization.AppResource.planning_activitytype_breakdownassistance);
 
             var reloaded = Ui.Cards(planning).First();
             var refresh = Ui.Pull(planning);

@@ -108,6 +108,23 @@ namespace DriverApp.Tests
         }
 
         [Fact]
+        public async Task LoggingOutAfterEnRouteEndsTheGeofenceTheForegroundServiceAndTheGps()
+        {
+            await using var app = await AppHost.Start();
+            var detail = await EnRoute(Load);
+            await DispatchUi.Eventually(() => GeofenceNotification(Load));
+            await Ui.Eventually(() => Task.FromResult(CrossGeolocator.Current.IsListening && GeofenceService != null));
+
+            detail.SendBackButtonPressed();
+            await AppHost.WaitFor<PlanningPage>();
+            UserDialogs.ConfirmAnswers.Enqueue(true);
+            Ui.MenuRow(Ui.Flyout.ViewModel.Logout).Tap();
+
+            await AppHost.WaitFor<LoginPage>();
+            await Ui.Eventually(() => Task.FromResult(GeofenceNotification(Load) == null && GeofenceService == null && !CrossGeolocator.Current.IsListening));
+        }
+
+        [Fact]
         public async Task WithoutLocationPermissionAnImGeofenceIsShownOpensItsActivityAndEndsWhenTheActivityLeavesThePlanning()
         {
             await using var app = await AppHost.Start();

@@ -245,6 +245,7 @@ namespace DriverApp.Tests
             await Ui.Eventually(() => Task.FromResult(tab.ViewModel.NameSigner == "Jansen"));
             Assert.Equal("m.jansen@example.com", tab.ViewModel.EmailSigner);
             Assert.Contains(tab.Descendants<Label>(), x => x.Text == "Kras op de voorbumper");
+            Assert.Contains("cx=\"25\" cy=\"80\"", tab.ViewModel.DamageSvg);
 
             tab.TapOn(tab.ViewModel.OpenSetDamageCommand);
             var damage = await AppHost.WaitFor<DamageCanvasPopupPage>();

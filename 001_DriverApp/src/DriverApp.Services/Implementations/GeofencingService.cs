@@ -38,7 +38,8 @@ namespace DriverApp.Services.Implementations
             IGeolocator crossGeolocatorService,
             IBackgroundLocationPermissionService backgroundLocationPermissionService,
             ILogger<GeofencingService> logger,
-            IDriverAppTelemetryClient telemetryClient)
+            IDriverAppTelemetryClient telemetryClient,
+            IAuthenticationService authenticationService)
             : base(telemetryClient)
         {
             _driverService = driverService;
@@ -54,10 +55,14 @@ namespace DriverApp.Services.Implementations
                 .Subscribe(RemoveOutdatedGeofences)
                 .DisposeWith(_disposables);
 
+            authenticationService.Events.LoggingOut
+                .Subscribe(ClearGeofences)
+                .DisposeWith(_disposables);
+
             _geofences.CountChanged
                 .Select(count => count > 0)
                 .DistinctUntilChanged()
-                .Select(hasGeofences => Observable.FromAsync(() => hasGeofences ? StartListening() : StopListening()))
+                .Select(ToggleListening)
                 .Concat()
                 .Subscribe()
                 .DisposeWith(_disposables);

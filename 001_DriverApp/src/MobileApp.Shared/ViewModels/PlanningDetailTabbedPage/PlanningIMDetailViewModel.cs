@@ -143,7 +143,7 @@ namespace DriverApp.ViewModels.PlanningDetailTabbedPage
                         CurrentStatus = x.Status;
 
                         var isAssistance = Details.JobType == JobType.Assistance;
-                        var nextStatus = CurrentStatus.NextDriverState(isAssistance);
+                        var nextStatus = CurrentStatus.NextDriverState(true);
                         var status = AppResource.ResourceManager.GetString($"activitydetails_statusbutton_{nextStatus.ToString().ToLower()}");
                         StatusButtonText = status?.ToUpper();
                     })

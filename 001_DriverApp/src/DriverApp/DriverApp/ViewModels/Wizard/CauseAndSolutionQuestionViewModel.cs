@@ -78,7 +78,12 @@ namespace DriverApp.ViewModels.Wizard
             }
 
             this.WhenAnyValue(x => x.BreakdownAssistanceIsSuccessful)
-                .Subscribe(_ => SetSolutions()).DisposeWith(_disposables);
+                .Subscribe(_ =>
+                {
+                    SetCauses();
+                    SelectedCause = Causes.FirstOrDefault(x => x.Value.ToString() == cause);
+                    SetSolutions();
+                }).DisposeWith(_disposables);
 
             this.WhenAnyValue(x => x.IsMovedToSafeLocation)
                     .Where(x => x)
