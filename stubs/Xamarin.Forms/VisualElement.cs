@@ -95,6 +95,7 @@ namespace Xamarin.Forms
         private ResourceDictionary _resources;
         private Style _implicitStyle;
         private INavigation _navigation;
+        private bool _isEnabledCore = true;
 
         public VisualElement()
         {
@@ -122,9 +123,10 @@ namespace Xamarin.Forms
             set => SetValue(IsVisibleProperty, value);
         }
 
+        // As in Xamarin.Forms, an element with a command is enabled only while its own value allows it and the command can execute.
         public bool IsEnabled
         {
-            get => (bool)GetValue(IsEnabledProperty);
+            get => (bool)GetValue(IsEnabledProperty) && _isEnabledCore;
             set => SetValue(IsEnabledProperty, value);
         }
 
@@ -249,7 +251,14 @@ namespace Xamarin.Forms
 
         internal bool IsEnabledCore
         {
-            set => SetValueFromBinding(IsEnabledProperty, value);
+            set
+            {
+                if (_isEnabledCore != value)
+                {
+                    _isEnabledCore = value;
+                    OnPropertyChanged(nameof(IsEnabled));
+                }
+            }
         }
 
         public bool Focus()
