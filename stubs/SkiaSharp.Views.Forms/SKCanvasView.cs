@@ -68,7 +68,7 @@ namespace SkiaSharp.Views.Forms
         }
 
         // Draws the frame when the surface was invalidated since the last one.
-        public void Draw()
+        private void Draw()
         {
             lock (_frame)
             {

@@ -464,7 +464,7 @@ namespace Xamarin.Forms
 
         private Slot GetSlot(BindableProperty property)
         {
-            return _slots.TryGetValue(property, out var slot) ? slot : _slots.GetOrAdd(property, p => new Slot { Value = p.GetDefaultValue(this) });
+            return _slots.GetOrAdd(property, (p, owner) => new Slot { Value = p.GetDefaultValue(owner) }, this);
         }
 
         private void ClearValueCore(BindableProperty property)

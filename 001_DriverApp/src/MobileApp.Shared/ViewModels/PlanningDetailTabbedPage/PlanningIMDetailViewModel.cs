@@ -142,7 +142,6 @@ namespace DriverApp.ViewModels.PlanningDetailTabbedPage
                         IncidentLocation = new LocationViewModel(x.ActivityLocation, ActionButton.ForNavigationAction(OpenMaps), _userDialogs, LocationRole.IncidentLocation, commandCreator, false);
                         CurrentStatus = x.Status;
 
-                        var isAssistance = Details.JobType == JobType.Assistance;
                         var nextStatus = CurrentStatus.NextDriverState(true);
                         var status = AppResource.ResourceManager.GetString($"activitydetails_statusbutton_{nextStatus.ToString().ToLower()}");
                         StatusButtonText = status?.ToUpper();
