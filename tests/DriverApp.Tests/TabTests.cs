@@ -344,6 +344,22 @@ namespace DriverApp.Tests
         }
 
         [Fact]
+        public async Task APullOnTheChecklistAttachmentsAndConsignmentNoteTabsReloadsTheActivityAndEnds()
+        {
+            await using var app = await AppHost.Start();
+            var checklist = await TabUi.OpenTab<CheckListPage>(TabUi.BreakdownActivity);
+            var detail = (PlanningDetailPage)checklist.Parent;
+
+            foreach (var tab in new Page[] { checklist, detail.Children.OfType<AttachmentPage>().Single(), detail.Children.OfType<DamagePage>().Single() })
+            {
+                detail.CurrentPage = tab;
+                var before = detail.ViewModel.Details;
+                var refresh = Ui.Pull(tab);
+                await Ui.Eventually(() => Task.FromResult(detail.ViewModel.Details != before && !detail.ViewModel.IsLoading && !refresh.IsRefreshing));
+            }
+        }
+
+        [Fact]
         public async Task SavingATabsDialogOfflineReportsTheFailureAndKeepsTheDialog()
         {
             await using var app = await AppHost.Start();
