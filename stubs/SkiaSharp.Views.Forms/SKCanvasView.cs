@@ -70,30 +70,27 @@ namespace SkiaSharp.Views.Forms
         // Draws the frame when the surface was invalidated since the last one.
         private void Draw()
         {
-            lock (_frame)
+            if (!_invalidated)
             {
-                if (!_invalidated)
-                {
-                    return;
-                }
+                return;
+            }
 
-                _invalidated = false;
-                var size = CanvasSize;
-                var info = new SKImageInfo((int)size.Width, (int)size.Height, SKImageInfo.PlatformColorType, SKAlphaType.Premul);
-                using (var surface = SKSurface.Create(info))
-                {
-                    ((ISKCanvasViewController)this).OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
-                }
+            _invalidated = false;
+            var size = CanvasSize;
+            var info = new SKImageInfo((int)size.Width, (int)size.Height, SKImageInfo.PlatformColorType, SKAlphaType.Premul);
+            using (var surface = SKSurface.Create(info))
+            {
+                ((ISKCanvasViewController)this).OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
             }
         }
 
         public bool SendTouch(SKTouchAction actionType, SKPoint location, long id = 0)
         {
-            Draw();
             var args = new SKTouchEventArgs(id, actionType, SKMouseButton.Left, SKTouchDeviceType.Touch, location,
                 actionType == SKTouchAction.Pressed || actionType == SKTouchAction.Moved);
             lock (_frame)
             {
+                Draw();
                 ((ISKCanvasViewController)this).OnTouch(args);
             }
 
