@@ -90,6 +90,7 @@ namespace DriverApp.Services.Implementations
                 {
                     using (var attachment = await client.SendAsync(httpRequestMessage))
                     {
+                        attachment.EnsureSuccessStatusCode();
                         var attachmentStoragePath = GetAttachmentStoragePath(filename);
                         using (var os = _fileSystem.FileStream(attachmentStoragePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite))
                         {
