@@ -110,8 +110,8 @@ namespace DriverApp.Setup
 
 				    try
 				    {
-					    await _localMachineCache.Vacuum().ToTask().ConfigureAwait(false);
-					    await _secureBlobCache.Vacuum().ToTask().ConfigureAwait(false);
+					    await _localMachineCache.InvalidateAll().ToTask().ConfigureAwait(false);
+					    await _secureBlobCache.InvalidateAll().ToTask().ConfigureAwait(false);
 				    }
 				    catch (Exception e)
 				    {
