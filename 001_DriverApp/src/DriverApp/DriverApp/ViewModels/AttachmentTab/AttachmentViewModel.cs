@@ -66,7 +66,7 @@ namespace DriverApp.ViewModels.AttachmentTab
 		            .ObserveOn(RxApp.MainThreadScheduler)
 		            .Subscribe(x =>
 		            {
-			            var activityAttachments = x.Activity.Attachments?.ToDomainModels() ?? Array.Empty<DriverApp.Domain.Attachment>();
+			            var activityAttachments = x.Activity?.Attachments?.ToDomainModels() ?? Array.Empty<DriverApp.Domain.Attachment>();
 			            var comments = x.Activity?.Comments?.ToDomainModels() ?? Array.Empty<Comment>();
 			            CreateUiBindableComponents(activityAttachments, comments);
 		            })
