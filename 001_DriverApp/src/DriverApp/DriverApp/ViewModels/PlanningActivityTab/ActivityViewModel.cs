@@ -406,6 +406,7 @@ namespace DriverApp.ViewModels.PlanningActivityTab
                     _commandCreator);
             }
 
+            InterimLocation = null;
             if (_activityDetails.ActivityType != JobActivityType.DetailSalesOrder &&
                 _activityDetails.JobType != JobType.StandardOrder &&
                 _activityDetails.JobType != JobType.MechanicStandby &&
