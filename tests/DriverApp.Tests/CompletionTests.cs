@@ -74,6 +74,22 @@ namespace DriverApp.Tests
             Assert.Empty(await app.MessagesFor(Unload));
         }
 
+        // J11: an international round trip goes from arrived straight to completing, as its status button says.
+        [Fact]
+        public async Task ARoundTripIsCompletedAfterArrivedWithoutAStart()
+        {
+            await using var app = await AppHost.Start(Seed(seed =>
+            {
+                Activity(seed, Load)["jobType"] = "InternationalRoundTrip";
+                Activity(seed, Load)["status"] = "Arrived";
+            }));
+            var detail = await Open<PlanningDetailPage>(Load, "piet", "Piet123!");
+            Assert.Equal(AppResource.activitydetails_statusbutton_done, StatusButton(detail).Text);
+
+            await Wizard(() => StatusButton(detail).Tap());
+            Assert.Empty(await app.MessagesFor(Load));
+        }
+
         // J13: a load's wizard: unload location, the driver's depot pre-selected, comments; the answers go with the done report.
         [Fact]
         public async Task TheLoadWizardAsksTheUnloadLocationTheDepotAndCommentsAndSendsTheAnswers()

@@ -413,7 +413,7 @@ namespace DriverApp.ViewModels.PlanningDetailTabbedPage
 
         private Task OnStatusChange()
         {
-            return ChangeStatus(DriverStateHelper.NextDriverState(CurrentStatus, false));
+            return ChangeStatus(DriverStateHelper.NextDriverState(CurrentStatus, Details.JobType == JobType.InternationalRoundTrip));
         }
 
         public async Task ChangeStatus(ActivityStatus newStatus)
