@@ -33,6 +33,15 @@ namespace DriverApp.Extensions
                 TelemetryChannel = channel
             };
 
+            configuration.TelemetryProcessorChainBuilder
+                .Use(next => new AggressivelySampleSuccessfulRequests(next)
+                {
+                    InitialSamplingPercentage = 1.0,
+                    MinSamplingPercentage = 0.1,
+                    MaxSamplingPercentage = 10.0
+                })
+                .Build();
+
             var client = new TelemetryClient(configuration);
 
             client.Context.Device.Model = DeviceInfo.Model;
