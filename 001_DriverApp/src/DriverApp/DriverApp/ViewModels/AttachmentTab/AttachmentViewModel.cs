@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
@@ -125,7 +124,7 @@ namespace DriverApp.ViewModels.AttachmentTab
 	        return comments
 		        .Select(comment =>
 		        {
-			        var title = AppResource.ResourceManager.GetString($"comments_{comment.CommentType.ToString().ToLower()}", CultureInfo.InvariantCulture);
+			        var title = AppResource.ResourceManager.GetString($"comments_{comment.CommentType.ToString().ToLower()}", AppResource.Culture);
 			        
 			        return new AttachmentListItem
 			        {

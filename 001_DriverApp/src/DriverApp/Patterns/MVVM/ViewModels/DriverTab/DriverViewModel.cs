@@ -140,7 +140,7 @@ namespace DriverApp.ViewModels.DriverTab
             {
                 TypeOfCoverageName = AppResource.ResourceManager.GetString(
                     InsuranceDetails.TypeOfCoverage.Value.ToTranslationKey(),
-                    CultureInfo.InvariantCulture);
+                    AppResource.Culture);
             }
 
             if (!InsuranceDetails.ValidTillDate.HasValue)
