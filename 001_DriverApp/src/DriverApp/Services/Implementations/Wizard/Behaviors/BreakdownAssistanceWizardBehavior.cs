@@ -31,7 +31,7 @@ namespace DriverApp.Services.Implementations.Wizard.Behaviors
                     return base.GetIndexOfNextPage();
                 }
 
-                if (resultQuestionVm.IsGoingToDepot())
+                if (resultQuestionVm.IsGoingToDepot() && !_activityDetails.HasInterimLocation)
                 {
                     if (!_activityDetails.HasInterimLocation)
                     {
