@@ -23,7 +23,11 @@ namespace DriverApp.Views
                 {
                     interaction.SetOutput(await this.DisplayAlert(DriverApp.Resources.Localization.Resources.Confirm, DriverApp.Resources.Localization.Resources.CheckList_Save_Question, DriverApp.Resources.Localization.Resources.Ok, DriverApp.Resources.Localization.Resources.Cancel));
                 }));
-                d(this.ViewModel.ShowChecklistCompletionReasonFormPafe.RegisterHandler(async interaction => await this.Navigation.PushModalAsync(new MileageReasonPage(interaction.Input))));
+                d(this.ViewModel.ShowChecklistCompletionReasonFormPafe.RegisterHandler(async interaction =>
+                {
+                    await this.Navigation.PushModalAsync(new MileageReasonPage(interaction.Input));
+                    interaction.SetOutput(default);
+                }));
 
                 d(this.OneWayBind(this.ViewModel,
                         vm => vm.Items,
