@@ -16,11 +16,16 @@ namespace DriverApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanningPage : ReactiveContentPage<PlanningViewModel>
     {
+        private bool activationRegistered;
+
         public PlanningPage() => InitializeComponent();
 
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (this.activationRegistered)
+                return;
+            this.activationRegistered = true;
             this.WhenActivated(d =>
             {
                 Observable.Interval(TimeSpan.FromSeconds(1))
@@ -67,7 +72,8 @@ namespace DriverApp.Views
                                 activity.TextColor = Xamarin.Forms.Color.FromHex("#0095ff");
                             }
                         }
-                    })).Subscribe();
+                    })).Subscribe()
+                    .DisposeWith(d);
                 this.ViewModel.DisplayDistanceReview
                    .Subscribe(async data =>
                    {
