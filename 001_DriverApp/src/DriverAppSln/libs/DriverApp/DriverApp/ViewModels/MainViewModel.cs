@@ -105,7 +105,7 @@ namespace DriverApp.ViewModels
             {
                 lastUpdateCheckDate = await _cache.GetObject<DateTimeOffset?>("last_update_check_date")
                                 .ToTask()
-                                .ConfigureAwait(false);
+                                .ConfigureAwait(true);
             }
             catch (KeyNotFoundException)
             {
@@ -115,11 +115,11 @@ namespace DriverApp.ViewModels
             {
                 _ = await _cache.InsertObject("last_update_check_date", now)
                                 .ToTask()
-                                .ConfigureAwait(false);
+                                .ConfigureAwait(true);
 
                 await _cache.Flush()
                             .ToTask()
-                            .ConfigureAwait(false);
+                            .ConfigureAwait(true);
 
                 var update = await _userDialogs.ConfirmAsync(AppResource.general_version_invalid_dialog_description, AppResource.general_version_invalid_dialog_title, AppResource.general_dialog_ok, AppResource.general_dialog_cancel);
                 if (update)
