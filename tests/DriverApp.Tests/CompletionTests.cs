@@ -299,6 +299,35 @@ namespace DriverApp.Tests
             Assert.Equal("Done", (string)Activity(await app.BackendState(), Im)["status"]);
         }
 
+        // J15: an IM activity whose finish cannot be reported stays open with a toast.
+        [Fact]
+        public async Task AnImActivityThatCannotBeFinishedStaysOpen()
+        {
+            await using var app = await AppHost.Start(Seed(null, Im));
+            var detail = await Open<PlanningIMDetailPage>(Im);
+            var wizard = await Wizard(() => StatusButton(detail).Tap());
+            var pickers = Question(wizard).Descendants<Picker>().ToList();
+            Pick(pickers[0], AppResource.questions_cause_type_accident);
+            Pick(pickers[1], "1");
+            await Next(wizard);
+            Question(wizard).Descendants<CollectionView>().Single().RealizedItems.SelectMany(x => x.Descendants<Entry>()).Single().Text = "AB-12-CD";
+            var shown = UserDialogs.Shown.Count;
+
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            try
+            {
+                await Next(wizard);
+                await Ui.Eventually(() => Task.FromResult(UserDialogs.Shown.Skip(shown).Any(x => x.Kind == DialogKind.Toast && x.Message == AppResource.no_connection_alert)));
+            }
+            finally
+            {
+                Connectivity.NetworkAccess = NetworkAccess.Internet;
+            }
+
+            Assert.Same(detail, AppHost.ShownPage);
+            Assert.Empty(await app.MessagesFor(Im));
+        }
+
         // J15: the IM paper clip offers only the empty ride; confirmed with a comment it is reported and the planning shown.
         [Fact]
         public async Task AnImActivityIsReportedAsAnEmptyRideWithAComment()

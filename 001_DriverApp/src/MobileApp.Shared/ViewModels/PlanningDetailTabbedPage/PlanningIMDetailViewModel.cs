@@ -323,10 +323,14 @@ namespace DriverApp.ViewModels.PlanningDetailTabbedPage
             {
                 var changeStatusResult = await _driverService.FinishActivity(Parameter.OrderId, Parameter.ActivityId, result.Answers, geolocation);
 
-                if (changeStatusResult)
+                if (!changeStatusResult)
                 {
-                    CurrentStatus = ActivityStatus.Completed;
+                    _userDialogs.Toast(AppResource.no_connection_alert);
+
+                    return;
                 }
+
+                CurrentStatus = ActivityStatus.Completed;
 
                 await _navigationService.OpenPlanning();
             }
