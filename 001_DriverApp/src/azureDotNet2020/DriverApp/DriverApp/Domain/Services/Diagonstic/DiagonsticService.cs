@@ -42,7 +42,13 @@ namespace DriverApp.Services.Diagnostics
                     appAnaliticsService.TrackEvent(AppDataManager.NotificationKeys.OrientationSesnorChanged.ToString());
                 });
 
-                OrientationSensor.Start(SensorSpeed.UI);
+                try
+                {
+                    OrientationSensor.Start(SensorSpeed.UI);
+                }
+                catch (FeatureNotSupportedException)
+                {
+                }
             }
         }
 
@@ -55,7 +61,13 @@ namespace DriverApp.Services.Diagnostics
                     appAnaliticsService.TrackEvent(AppDataManager.NotificationKeys.CompassChanged.ToString());
                 });
 
-                Compass.Start(SensorSpeed.UI);
+                try
+                {
+                    Compass.Start(SensorSpeed.UI);
+                }
+                catch (FeatureNotSupportedException)
+                {
+                }
             }
         }
 
@@ -68,7 +80,13 @@ namespace DriverApp.Services.Diagnostics
                     appAnaliticsService.TrackEvent(AppDataManager.NotificationKeys.GyroscopeChanged.ToString());
                 });
 
-                Gyroscope.Start(SensorSpeed.UI);
+                try
+                {
+                    Gyroscope.Start(SensorSpeed.UI);
+                }
+                catch (FeatureNotSupportedException)
+                {
+                }
             }
         }
 
