@@ -100,6 +100,10 @@ namespace DriverApp.Droid
                     
                     
                     var photoBits = LoadAndResizeBitmap(data);
+                    if (photoBits == null)
+                    {
+                        return;
+                    }
                     
                     if (App.Api.ActiveChecklist.PhotoGeneral != null)
                     {
