@@ -76,10 +76,10 @@ namespace DriverApp.Droid
                 Matrix matrix = new Matrix();
                 ExifInterface exif = new ExifInterface(SourceImage);
                 string orientation = exif.GetAttribute(ExifInterface.TagOrientation);
-                if (orientation == "6")
+                if (orientation == "6" || orientation == "3" || orientation == "8")
                 {
                     
-                    matrix.PreRotate(90);
+                    matrix.PreRotate(orientation == "6" ? 90 : orientation == "3" ? 180 : 270);
                     newBit = Bitmap.CreateBitmap(bit, 0, 0, bit.Width, bit.Height, matrix, false);
                     matrix.Dispose();
                     matrix = null;
