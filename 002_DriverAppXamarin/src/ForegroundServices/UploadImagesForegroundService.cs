@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -23,6 +24,8 @@ namespace DriverApp.Droid.ForegroundServices
         private const int UPLOAD_NOTIFICATION_ID = 20190112;
 
         private static readonly ConcurrentDictionary<string, Action> Callbacks = new ConcurrentDictionary<string, Action>();
+
+        private int _activeUploads;
 
         public static string AddCallback(Action callback)
         {
@@ -46,6 +49,7 @@ namespace DriverApp.Droid.ForegroundServices
             Callbacks.TryRemove(intent.GetStringExtra("callbackId") ?? string.Empty, out var callback);
             var orderId = Guid.Parse(intent.GetStringExtra("orderId"));
             var activityId = Guid.Parse(intent.GetStringExtra("activityId"));
+            Interlocked.Increment(ref _activeUploads);
             Task.Run(() => Upload(orderId, activityId, images, callback));
 
             return StartCommandResult.NotSticky;
@@ -76,8 +80,11 @@ namespace DriverApp.Droid.ForegroundServices
             }
 
             callback?.Invoke();
-            StopForeground(StopForegroundFlags.Remove);
-            StopSelf();
+            if (Interlocked.Decrement(ref _activeUploads) == 0)
+            {
+                StopForeground(StopForegroundFlags.Remove);
+                StopSelf();
+            }
 
             if (failed > 0)
             {
