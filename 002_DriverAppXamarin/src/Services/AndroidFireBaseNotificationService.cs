@@ -81,7 +81,7 @@ namespace DriverApp.Droid.Services
             var builder = new NotificationCompat.Builder(this, "nl.zalrizo.driverapp.PriorityChannel")
                     .SetContentTitle(text)
                     .SetColor(ContextCompat.GetColor(this, Resource.Color.accent))
-                    .SetSmallIcon(2131165386)
+                    .SetSmallIcon(Resource.Drawable.ic_status_bar_notification)
                     .SetAutoCancel(true)
                     .SetContentIntent(resultPendingIntent);
 
