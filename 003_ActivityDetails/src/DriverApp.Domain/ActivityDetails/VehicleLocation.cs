@@ -142,8 +142,8 @@ namespace DriverApp.Domain
                 output = $"{Name}\r\n\r\n"; //Name is labelled as Place by Google
             }
 
-            return (output + $"{Address.StreetName} {Address.HouseNumber}\r\n" +
-                    $"{Address.PostalCode} {Address.City?.ToUpper()}").Trim();
+            return (output + $"{Address?.StreetName} {Address?.HouseNumber}\r\n" +
+                    $"{Address?.PostalCode} {Address?.City?.ToUpper()}").Trim();
         }
 
         private string FormatCoordinates()
@@ -162,7 +162,7 @@ namespace DriverApp.Domain
             if (RoadType != RoadType.MainRoad)
                 throw new InvalidEnumArgumentException($"Try to format mainroad but roadtype is set to {RoadType}");
 
-            return (MainRoad.RoadName + " " + MainRoad?.Hmp.ToString(CultureInfo.InvariantCulture) + MainRoad.Direction + " " + MainRoad.Addition).Trim();
+            return (MainRoad?.RoadName + " " + MainRoad?.Hmp.ToString(CultureInfo.InvariantCulture) + MainRoad?.Direction + " " + MainRoad?.Addition).Trim();
         }
 
         private string FormatLatitudeLongitude()
