@@ -42,6 +42,11 @@ namespace DriverApp.Services.Api.Dto
 
         public static OrderLocation FromOrderLocation(Domain.OrderLocation orderLocation)
         {
+            if (orderLocation == null)
+            {
+                return null;
+            }
+
             return new OrderLocation
             {
                 Location = Location.FromVehicleLocation(orderLocation.VehicleLocation),
