@@ -336,7 +336,7 @@ namespace DriverApp.Services {
 
         public Task<string> GetAutograph(bool refresh = false) {
             return ProcessRequest(async delegate {
-                var cacheKey = await GetPrefixedCacheKey(CacheKey.DriverAutograph()).ConfigureAwait(false);
+                var cacheKey = CacheKey.DriverAutograph();
 
                 // only use the cache if we're not force refreshing
                 var autograph = await GetOrFetchFromApi(cacheKey, client => client.GetAutograph(), refresh).ConfigureAwait(false);
