@@ -52,7 +52,7 @@ namespace Launch
                 case FlyoutPage flyoutPage:
                     return ShownPage(flyoutPage.Detail);
                 case TabbedPage tabbedPage when tabbedPage.CurrentPage != null:
-                    return tabbedPage;
+                    return ShownPage(tabbedPage.CurrentPage);
                 default:
                     return page;
             }

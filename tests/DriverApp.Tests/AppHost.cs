@@ -56,7 +56,15 @@ namespace DriverApp.Tests
 
         public T Get<T>() => DependencyInjectionService.Get<T>();
 
-        public static Page ShownPage => global::Launch.Program.ShownPage(Xamarin.Forms.Application.Current.MainPage);
+        // The page on top of the navigation: a tab stands for its tabbed page.
+        public static Page ShownPage
+        {
+            get
+            {
+                var page = global::Launch.Program.ShownPage(Xamarin.Forms.Application.Current.MainPage);
+                return page?.Parent as TabbedPage ?? page;
+            }
+        }
 
         public static async Task<T> WaitFor<T>(Func<T, bool> condition = null)
             where T : Page
