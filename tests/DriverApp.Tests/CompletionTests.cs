@@ -14,7 +14,7 @@ namespace DriverApp.Tests
 {
     public class CompletionTests
     {
-        // J12: an unload is finished with the status button; without a signature the driver is warned first.
+        // An unload is finished with the status button; without a signature the driver is warned first.
         [Fact]
         public async Task AnUnloadIsReportedDoneWithTheSignatureAddressAfterTheWarning()
         {
@@ -44,7 +44,7 @@ namespace DriverApp.Tests
             Assert.DoesNotContain(Ui.Cards(planning), x => ((DriverApp.Models.PlanningPage.PlanningActivityCardListItem)x.BindingContext).DriverActivity.ActivityId == Guid.Parse(Unload));
         }
 
-        // J12: offline, without a driver's autograph, or with an unfinished checklist nothing is reported.
+        // Offline, without a driver's autograph, or with an unfinished checklist nothing is reported.
         [Fact]
         public async Task CompletingWaitsForAConnectionTheDriversAutographAndAValidChecklist()
         {
@@ -74,7 +74,7 @@ namespace DriverApp.Tests
             Assert.Empty(await app.MessagesFor(Unload));
         }
 
-        // J11: an international round trip goes from arrived straight to completing, as its status button says.
+        // An international round trip goes from arrived straight to completing, as its status button says.
         [Fact]
         public async Task ARoundTripIsCompletedAfterArrivedWithoutAStart()
         {
@@ -90,7 +90,7 @@ namespace DriverApp.Tests
             Assert.Empty(await app.MessagesFor(Load));
         }
 
-        // J13: a load's wizard: unload location, the driver's depot pre-selected, comments; the answers go with the done report.
+        // A load's wizard: unload location, the driver's depot pre-selected, comments; the answers go with the done report.
         [Fact]
         public async Task TheLoadWizardAsksTheUnloadLocationTheDepotAndCommentsAndSendsTheAnswers()
         {
@@ -128,7 +128,7 @@ namespace DriverApp.Tests
             }, await app.Answers(Load));
         }
 
-        // J13: transport to a destination the activity lacks asks for one first; a wizard left with back reports nothing.
+        // Transport to a destination the activity lacks asks for one first; a wizard left with back reports nothing.
         [Fact]
         public async Task TransportToAMissingDestinationAsksForItAndLeavingTheWizardReportsNothing()
         {
@@ -158,7 +158,7 @@ namespace DriverApp.Tests
             Assert.Equal(new[] { "finaldestination" }, (await app.MessagesFor(Load)).Select(x => (string)x["report"]));
         }
 
-        // J13: breakdown to the depot: the unsuccessful causes, cause and solution required, comments required for "Anders".
+        // Breakdown to the depot: the unsuccessful causes, cause and solution required, comments required for "Anders".
         [Fact]
         public async Task TheBreakdownWizardRequiresACauseItsSolutionAndCommentsForAnOtherCause()
         {
@@ -209,7 +209,7 @@ namespace DriverApp.Tests
             Assert.Single(UserDialogs.Shown.Skip(shown), x => x.Kind == DialogKind.Alert && x.Message == AppResource.questions_comments_to_customer_required);
         }
 
-        // J13: after a successful assistance the cause page offers the successful causes, the activity's own cause chosen.
+        // After a successful assistance the cause page offers the successful causes, the activity's own cause chosen.
         [Fact]
         public async Task ASuccessfulBreakdownAssistanceOffersTheSuccessfulCausesWithTheActivitysCause()
         {
@@ -232,7 +232,7 @@ namespace DriverApp.Tests
             Assert.Equal(new[] { "ACTIVITY_RESULT=WithinSecurityPerimeter", "CAUSE_TYPE=Accu leeg", "CARRIED_OUT_ACTIVITIES=Accu vervangen", "COMMENTS_TO_CUSTOMER=", "INTERNAL_COMMENTS=" }, await app.Answers(Breakdown));
         }
 
-        // J13: a salvage whose order still has a transport offers only the depot; the cause must be chosen.
+        // A salvage whose order still has a transport offers only the depot; the cause must be chosen.
         [Fact]
         public async Task TheSalvageWizardOffersOnlyTheDepotBeforeATransportAndRequiresACause()
         {
@@ -262,7 +262,7 @@ namespace DriverApp.Tests
             }, await app.Answers(Salvage));
         }
 
-        // J15: an IM activity: en route, arrived, then the IM wizard (cause type required, a plate per vehicle) and back to planning.
+        // An IM activity: en route, arrived, then the IM wizard (cause type required, a plate per vehicle) and back to planning.
         [Fact]
         public async Task AnImActivityIsReportedThroughItsStatusButtonAndTheImWizard()
         {
@@ -299,7 +299,7 @@ namespace DriverApp.Tests
             Assert.Equal("Done", (string)Activity(await app.BackendState(), Im)["status"]);
         }
 
-        // J15: an IM activity whose finish cannot be reported stays open with a toast.
+        // An IM activity whose finish cannot be reported stays open with a toast.
         [Fact]
         public async Task AnImActivityThatCannotBeFinishedStaysOpen()
         {
@@ -328,7 +328,7 @@ namespace DriverApp.Tests
             Assert.Empty(await app.MessagesFor(Im));
         }
 
-        // J15: the IM paper clip offers only the empty ride; confirmed with a comment it is reported and the planning shown.
+        // The IM paper clip offers only the empty ride; confirmed with a comment it is reported and the planning shown.
         [Fact]
         public async Task AnImActivityIsReportedAsAnEmptyRideWithAComment()
         {
@@ -348,7 +348,7 @@ namespace DriverApp.Tests
             Assert.Equal("Done", (string)Activity(await app.BackendState(), Im)["status"]);
         }
 
-        // J14: a note from the paper clip is stored; an empty or a cancelled note is not sent.
+        // A note from the paper clip is stored; an empty or a cancelled note is not sent.
         [Fact]
         public async Task ANoteIsStoredAndAnEmptyOrCancelledNoteIsNot()
         {
@@ -372,7 +372,7 @@ namespace DriverApp.Tests
             Assert.Same(detail, AppHost.ShownPage);
         }
 
-        // J14: gallery photos and camera shots are uploaded in batches by the upload foreground service.
+        // Gallery photos and camera shots are uploaded in batches by the upload foreground service.
         [Fact]
         public async Task PhotosFromTheGalleryAndTheCameraAreUploadedByTheForegroundService()
         {
@@ -397,7 +397,7 @@ namespace DriverApp.Tests
             await Ui.Eventually(() => Task.FromResult(!Android.App.Service.Running.OfType<DriverApp.Droid.ForegroundServices.UploadImagesForegroundService>().Any()));
         }
 
-        // J14: without the storage or the camera permission nothing is picked or uploaded.
+        // Without the storage or the camera permission nothing is picked or uploaded.
         [Fact]
         public async Task PhotosNeedTheStorageAndCameraPermissions()
         {
@@ -425,7 +425,7 @@ namespace DriverApp.Tests
             Assert.Empty(Activity(await app.BackendState(), Salvage)["attachments"]);
         }
 
-        // J14: the empty ride is confirmed in a prompt; cancelled nothing is sent, confirmed it is reported and the planning shown.
+        // The empty ride is confirmed in a prompt; cancelled nothing is sent, confirmed it is reported and the planning shown.
         [Fact]
         public async Task AnEmptyRideIsReportedOnlyWhenConfirmed()
         {
@@ -448,7 +448,7 @@ namespace DriverApp.Tests
             Assert.Equal("Done", (string)Activity(await app.BackendState(), Salvage)["status"]);
         }
 
-        // J14: offline a note is refused with an alert, a photo upload ends in a failure notification and the empty ride in a toast.
+        // Offline a note is refused with an alert, a photo upload ends in a failure notification and the empty ride in a toast.
         [Fact]
         public async Task OfflineTheAttachmentMenuTellsWhatWasNotSent()
         {
