@@ -33,14 +33,11 @@ namespace DriverApp.Services.Implementations.Wizard.Behaviors
 
                 if (resultQuestionVm.IsGoingToDepot() && !_activityDetails.HasInterimLocation)
                 {
-                    if (!_activityDetails.HasInterimLocation)
-                    {
-                        SetPageOrder(
-                            IndexOf<ViewModels.Wizard.BreakdownAssistanceResultQuestionViewModel>(),
-                            IndexOf<ViewModels.Wizard.SelectDepotQuestionViewModel>(),
-                            IndexOf<ViewModels.Wizard.CauseAndSolutionQuestionViewModel>(),
-                            IndexOf<ViewModels.Wizard.CommentsQuestionViewModel>());
-                    }
+                    SetPageOrder(
+                        IndexOf<ViewModels.Wizard.BreakdownAssistanceResultQuestionViewModel>(),
+                        IndexOf<ViewModels.Wizard.SelectDepotQuestionViewModel>(),
+                        IndexOf<ViewModels.Wizard.CauseAndSolutionQuestionViewModel>(),
+                        IndexOf<ViewModels.Wizard.CommentsQuestionViewModel>());
                 }
                 else
                 {
