@@ -44,7 +44,7 @@ namespace DriverApp.Extensions
             where TViewModel : class
             where TView : Page, IViewFor<TViewModel>
         {
-            CancelOnPopped((Page)view, cancel);
+            CancelOnPopped(view, cancel);
         }
     }
 }

@@ -600,7 +600,7 @@ namespace Xamarin.Forms
                     var level = 0;
                     for (var element = (target as Element)?.Parent; element != null; element = element.Parent)
                     {
-                        var candidate = Mode == RelativeBindingSourceMode.FindAncestor ? (object)element : element.BindingContext;
+                        var candidate = Mode == RelativeBindingSourceMode.FindAncestor ? element : element.BindingContext;
                         if (candidate != null && AncestorType != null && AncestorType.IsInstanceOfType(candidate) && ++level >= AncestorLevel)
                         {
                             source = candidate;

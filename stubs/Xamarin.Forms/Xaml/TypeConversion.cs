@@ -367,8 +367,7 @@ namespace Xamarin.Forms
                 }
             }
 
-            var font = named.HasValue ? Font.SystemFontOfSize(named.Value, attributes) : family != null ? Font.OfSize(family, size).WithAttributes(attributes) : Font.SystemFontOfSize(size, attributes);
-            return font;
+            return named.HasValue ? Font.SystemFontOfSize(named.Value, attributes) : family != null ? Font.OfSize(family, size).WithAttributes(attributes) : Font.SystemFontOfSize(size, attributes);
         }
 
         private static double[] SplitNumbers(string text)
