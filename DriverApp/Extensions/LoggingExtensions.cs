@@ -34,11 +34,11 @@ namespace DriverApp.Extensions
             };
 
             configuration.TelemetryProcessorChainBuilder
-                .Use(next => new AggressivelySampleSuccessfulRequests(next)
+                .Use(next =>
                 {
-                    InitialSamplingPercentage = 1.0,
-                    MinSamplingPercentage = 0.1,
-                    MaxSamplingPercentage = 10.0
+                    var sampling = new AggressivelySampleSuccessfulRequests(next);
+                    ConfigureSampling(sampling);
+                    return sampling;
                 })
                 .Build();
 
@@ -51,13 +51,15 @@ namespace DriverApp.Extensions
             client.Context.Device.Id = DeviceInfo.Name;
             client.Context.GlobalProperties.Add("AppVersion", VersionTracking.CurrentVersion);
             client.Context.GlobalProperties.Add("ApiVersion", 20231120.ToString());
-            services.AddApplicationInsightsTelemetryProcessor<AggressivelySampleSuccessfulRequests>(x =>
-            {
-                x.InitialSamplingPercentage = 1.0;
-                x.MinSamplingPercentage = 0.1;
-                x.MaxSamplingPercentage = 10.0;
-            });
+            services.AddApplicationInsightsTelemetryProcessor<AggressivelySampleSuccessfulRequests>(ConfigureSampling);
             return client;
+        }
+
+        private static void ConfigureSampling(AggressivelySampleSuccessfulRequests x)
+        {
+            x.InitialSamplingPercentage = 1.0;
+            x.MinSamplingPercentage = 0.1;
+            x.MaxSamplingPercentage = 10.0;
         }
 
         public static void InitializeSeriLog(this IServiceCollection services, IFileSystemService fileSystemService, TelemetryClient telemetryClient)
