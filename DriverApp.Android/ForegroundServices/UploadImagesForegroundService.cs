@@ -58,7 +58,7 @@ namespace DriverApp.Droid.ForegroundServices
         private async Task Upload(Guid orderId, Guid activityId, List<ImageUploadSimple> images, Action callback)
         {
             var driverService = DependencyInjectionService.Get<IDriverService>();
-            var failed = 0;
+            var failed = new List<ImageUploadSimple>();
 
             for (var i = 0; i < images.Count; i++)
             {
@@ -68,14 +68,14 @@ namespace DriverApp.Droid.ForegroundServices
                     {
                         if (!await driverService.UploadImage(orderId, activityId, images[i].DocumentId, stream, null))
                         {
-                            failed++;
+                            failed.Add(images[i]);
                         }
                     }
                 }
                 catch (Exception e)
                 {
                     ErrorTracker.TrackError(e);
-                    failed++;
+                    failed.Add(images[i]);
                 }
             }
 
@@ -86,19 +86,28 @@ namespace DriverApp.Droid.ForegroundServices
                 StopSelf();
             }
 
-            if (failed > 0)
+            if (failed.Count > 0)
             {
                 var manager = (NotificationManager)GetSystemService(NotificationService);
-                manager.Notify(NotificationIdHelper.GetNextId(), CreateNotification(string.Format(AppResource.error_upload_image_x_from_y_title, failed, images.Count), AppResource.error_upload_image_touch_to_retry));
+                var notificationId = NotificationIdHelper.GetNextId();
+                var retryIntent = new Intent(this, typeof(UploadImagesForegroundService))
+                    .SetAction("START_IMAGE_BATCH_UPLOAD")
+                    .PutExtra("orderId", orderId.ToString())
+                    .PutExtra("activityId", activityId.ToString())
+                    .PutExtra("images", JsonConvert.SerializeObject(failed));
+                var retry = PendingIntent.GetForegroundService(this, notificationId, retryIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+                manager.Notify(notificationId, CreateNotification(string.Format(AppResource.error_upload_image_x_from_y_title, failed.Count, images.Count), AppResource.error_upload_image_touch_to_retry, retry));
             }
         }
 
-        private Notification CreateNotification(string title, string text)
+        private Notification CreateNotification(string title, string text, PendingIntent contentIntent = null)
         {
             return new NotificationCompat.Builder(this, NotificationChannelHelper.UploadChannelId)
                 .SetSmallIcon(Resource.Drawable.ic_status_bar_notification)
                 .SetContentTitle(title)
                 .SetContentText(text)
+                .SetContentIntent(contentIntent)
+                .SetAutoCancel(true)
                 .Build();
         }
     }

@@ -448,7 +448,7 @@ namespace DriverApp.Tests
             Assert.Equal("Done", (string)Activity(await app.BackendState(), Salvage)["status"]);
         }
 
-        // Offline a note is refused with an alert, a photo upload ends in a failure notification and the empty ride in a toast.
+        // Offline a note is refused with an alert, a photo upload ends in a failure notification that retries it when touched, and the empty ride in a toast.
         [Fact]
         public async Task OfflineTheAttachmentMenuTellsWhatWasNotSent()
         {
@@ -459,21 +459,22 @@ namespace DriverApp.Tests
             try
             {
                 Task attaching = null;
+                var mark = TabUi.Mark;
                 var note = await Appears<MultilineDialogPage>(() => attaching = Attach(detail, AppResource.attachmentmenu_add_note));
                 note.FindByName<Editor>("Editor").Text = "Geen bereik";
                 note.Descendants<Button>().Single().Tap();
                 await attaching;
-                Assert.Equal(AppResource.no_connection_alert, UserDialogs.Shown.Last().Message);
+                await TabUi.Shown(mark, DialogKind.Alert, AppResource.no_connection_alert);
 
                 Plugin.Media.CrossMedia.Current.GalleryPicks.Enqueue(new[] { Photo() });
                 await Attach(detail, AppResource.attachmentmenu_add_gallery_photo);
                 await Ui.Eventually(() => Task.FromResult(Shade.Posted.Skip(posted).Any(x => x.Notification.ContentTitle == string.Format(AppResource.error_upload_image_x_from_y_title, 1, 1))));
 
+                mark = TabUi.Mark;
                 attaching = Attach(detail, AppResource.emptyridemenu_title);
                 (await Prompt()).FindByName<Button>("ConfirmButton").Tap();
                 await attaching;
-                Assert.Equal(AppResource.no_connection_alert, UserDialogs.Shown.Last().Message);
-                Assert.Equal(DialogKind.Toast, UserDialogs.Shown.Last().Kind);
+                await TabUi.Shown(mark, DialogKind.Toast, AppResource.no_connection_alert);
             }
             finally
             {
@@ -482,6 +483,11 @@ namespace DriverApp.Tests
 
             Assert.Same(detail, AppHost.ShownPage);
             Assert.Empty(await app.MessagesFor(Salvage));
+
+            // Touching the failed upload's notification uploads the photo again, now online.
+            Shade.Posted.Skip(posted).Single(x => x.Notification.ContentTitle == string.Format(AppResource.error_upload_image_x_from_y_title, 1, 1)).Notification.ContentIntent.Send();
+            await Ui.Eventually(async () => Activity(await app.BackendState(), Salvage)["attachments"].Count() == 1);
+            await Ui.Eventually(() => Task.FromResult(!Android.App.Service.Running.OfType<DriverApp.Droid.ForegroundServices.UploadImagesForegroundService>().Any()));
         }
     }
 }

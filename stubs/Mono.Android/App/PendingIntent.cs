@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.App.PendingIntent: an intent handed to the system; Send (a tap) starts its activity.
+// Stand-in for Mono.Android's Android.App.PendingIntent: an intent handed to the system; Send (a tap) starts its activity or foreground service.
 using System;
 using Android.Content;
 
@@ -16,12 +16,14 @@ namespace Android.App
     {
         private readonly Context _context;
         private readonly Intent _intent;
+        private readonly bool _service;
         private bool _sent;
 
-        private PendingIntent(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        private PendingIntent(Context context, int requestCode, Intent intent, PendingIntentFlags flags, bool service = false)
         {
             _context = context;
             _intent = intent;
+            _service = service;
             RequestCode = requestCode;
             Flags = flags;
         }
@@ -33,6 +35,9 @@ namespace Android.App
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) =>
             new PendingIntent(context, requestCode, intent, flags);
 
+        public static PendingIntent GetForegroundService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) =>
+            new PendingIntent(context, requestCode, intent, flags, true);
+
         public void Send()
         {
             if (_sent && Flags.HasFlag(PendingIntentFlags.OneShot))
@@ -41,6 +46,12 @@ namespace Android.App
             }
 
             _sent = true;
+            if (_service)
+            {
+                _context.StartForegroundService(_intent);
+                return;
+            }
+
             _context.StartActivity(_intent);
         }
 
